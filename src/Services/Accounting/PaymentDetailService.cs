@@ -4,7 +4,7 @@ using BrineRia.Core.Services.Accounting;
 using BrineRia.Model;
 using BrineRia.Model.Tracking;
 using xVal.ServerSide;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using System.Linq.Expressions;
 
 namespace BrineRia.Services.Accounting

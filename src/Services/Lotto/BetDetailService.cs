@@ -3,8 +3,8 @@ using System.Linq;
 using BrineRia.Core.Services.Lotto;
 using BrineRia.Model;
 using BrineRia.Model.Tracking;
-using System.Data.Objects;
-using System.Data.Objects.DataClasses;
+using System.Data.Entity.Core.Objects;
+using System.Data.Entity.Core.Objects.DataClasses;
 
 namespace BrineRia.Services.Lotto
 {

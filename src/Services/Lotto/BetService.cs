@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using System.Linq;
 using System.Text.RegularExpressions;
 using BrineRia.Core.Services.Lotto;
@@ -8,7 +8,7 @@ using BrineRia.Lotto.Services.Lotto;
 using BrineRia.Lotto.Services.Lotto.LotteryProceduresTableAdapters;
 using BrineRia.Model;
 using BrineRia.Model.Tracking;
-using System.Data.Objects.DataClasses;
+using System.Data.Entity.Core.Objects.DataClasses;
 
 namespace BrineRia.Services.Lotto
 {

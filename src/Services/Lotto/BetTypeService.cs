@@ -5,22 +5,19 @@ namespace BrineRia.Services.Lotto
     using System;
     using System.Collections.Generic;
     using System.Data.Common;
-    using System.Data.Metadata.Edm;
-    using System.Data.Objects;
+    using System.Data.Entity.Core.Metadata.Edm;
+    using System.Data.Entity.Core.Objects;
     using System.Data.SqlTypes;
     using System.Linq;
     using System.Linq.Expressions;
     using System.Text;
     using Core.Extensions;
-    using Core.Services.Common;
     using Core.Services.Lotto;
-    using ConnectionUtils = Core.Services.Common.ConnectionUtils;
     using DbException = System.Data.Common.DbException;
     using IsolationLevel = System.Data.IsolationLevel;
     using LottoEntities = Model.LottoEntities;
-    using Model.Security;
     using Model;
-    using Microsoft.Practices.ServiceLocation;
+    using CommonServiceLocator;
     using Core.Extensions;
     using xVal.ServerSide;
     #endregion

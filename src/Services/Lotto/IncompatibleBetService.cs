@@ -4,7 +4,7 @@ namespace BrineRia.Services.Lotto
 
     using System;
     using System.Collections.Generic;
-    using System.Data.Objects;
+    using System.Data.Entity.Core.Objects;
     using System.Linq;
 
     using BrineRia.Core.Services.Lotto;

@@ -3,14 +3,14 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data;
 using System.Linq.Expressions;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using System.Text;
 
 using Combinatorial;
 
 using xVal.ServerSide;
 
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 using BrineRia.Model;
 using BrineRia.Model.Tracking;
@@ -35,7 +35,7 @@ namespace BrineRia.Services.Lotto
         /// context passed in directly.
         /// </summary>
         public LottoService()
-            : this(Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<LottoEntities>())
+            : this(CommonServiceLocator.ServiceLocator.Current.GetInstance<LottoEntities>())
         {
         }
         public LottoService(LottoEntities DB)

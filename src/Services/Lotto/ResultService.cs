@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
-using System.Data.Objects;
-using System.Data.Objects.DataClasses;
+using System.Data.Entity.Core;
+using System.Data.Entity.Core.Objects;
+using System.Data.Entity.Core.Objects.DataClasses;
 using System.Linq;
 using BrineRia.Core.Services;
 using BrineRia.Core.Services.Lotto;

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Linq.Expressions;
 using BrineRia.Core.Services.Lotto;
 using BrineRia.Model;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using BrineRia.Model.Tracking;
 using xVal.ServerSide;
 

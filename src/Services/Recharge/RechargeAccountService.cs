@@ -3,19 +3,19 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
-using System.Data.Objects;
-using System.Data.Objects.SqlClient;
+using System.Data.Entity.Core.Objects;
+using System.Data.Entity.SqlServer;
 using System.Linq;
 using System.Text.RegularExpressions;
 using BrineRia.Core.Services.Recharge;
 using BrineRia.Model;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using BrineRia.Core.Services;
 using BrineRia.Lotto.Services.OperationService;
 
 namespace BrineRia.Services.Recharge {
     using System.Linq;
-    using System.Data.Objects;
+    using System.Data.Entity.Core.Objects;
 
     using BrineRia.Core.Services.Recharge;
     using BrineRia.Model;
@@ -181,7 +181,7 @@ namespace BrineRia.Services.Recharge {
         /// <summary>
         /// Compiled once per type and reused with any context instance passed to it.
         /// </summary>
-        static readonly Func<RechargeEntities, int, RechargeAccount> GetRechargeAccountById = System.Data.Objects.CompiledQuery.Compile<RechargeEntities, int, RechargeAccount>(
+        static readonly Func<RechargeEntities, int, RechargeAccount> GetRechargeAccountById = System.Data.Entity.Core.Objects.CompiledQuery.Compile<RechargeEntities, int, RechargeAccount>(
 
             (context, id) =>
                 context.RechargeAccounts.FirstOrDefault(p => p.RechargeAccountId == id)
@@ -239,7 +239,7 @@ namespace BrineRia.Services.Recharge {
             // id branch is left out of the query.
             bool searchIdIsNumeric = Int32.TryParse(SearchText, out searchId);                        
 
-            System.Data.Objects.ObjectQuery<RechargeAccount> list = this._db.RechargeAccounts
+            System.Data.Entity.Core.Objects.ObjectQuery<RechargeAccount> list = this._db.RechargeAccounts
                           .Where((searchIdIsNumeric ? "( it.RechargeAccountId = @SearchId or " : "( ") + " it.AccountName like @SearchText ) and it.Status != @DeletedStatus",
                           new ObjectParameter("SearchId", searchId),
                           new ObjectParameter("SearchText", "%" + SearchText + "%"),

@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using System.Linq;
 using System.Text.RegularExpressions;
 
 using BrineRia.Core.Services;
 
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 using BrineRia.Model;
 

@@ -2,14 +2,14 @@ namespace BrineRia.Services.Recharge
 {
     using System;
     using System.Collections.Generic;
-    using System.Data.Objects;
-    using System.Data.Objects.DataClasses;
+    using System.Data.Entity.Core.Objects;
+    using System.Data.Entity.Core.Objects.DataClasses;
     using System.Linq;
     using System.Text.RegularExpressions;
     using BrineRia.Core.Services.Recharge;
     using BrineRia.Model;
     using Recharge;
-    using Microsoft.Practices.ServiceLocation;
+    using CommonServiceLocator;
 
     public class RechargeCommissionProfileService : IRechargeCommissionProfileService
     {

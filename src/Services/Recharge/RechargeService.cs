@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using System;
 using BrineRia.Core.Services.Recharge;
 using BrineRia.Model;
@@ -69,15 +69,15 @@ namespace BrineRia.Services.Recharge
                 whereClause.Append(" and it.RechargeAccount.RechargeAccountId = @RechargeAccountId");
             }
 
-            System.Data.Objects.ObjectQuery<Model.Recharge> list = this._db.Recharges
+            System.Data.Entity.Core.Objects.ObjectQuery<Model.Recharge> list = this._db.Recharges
                 .Include("RechargeProduct")
                 .Include("RechargeAccount")
                 .Where(whereClause.ToString(),
-                new System.Data.Objects.ObjectParameter("SearchId", searchId),
-                new System.Data.Objects.ObjectParameter("SearchText", "%" + SearchText + "%"),
-                new System.Data.Objects.ObjectParameter("DeletedStatus", (byte)BrineRia.Core.Services.RecordsStatus.Deleted),
-                new System.Data.Objects.ObjectParameter("Date", referenceDate),
-                new System.Data.Objects.ObjectParameter("RechargeAccountId", RechargeAccountId)
+                new System.Data.Entity.Core.Objects.ObjectParameter("SearchId", searchId),
+                new System.Data.Entity.Core.Objects.ObjectParameter("SearchText", "%" + SearchText + "%"),
+                new System.Data.Entity.Core.Objects.ObjectParameter("DeletedStatus", (byte)BrineRia.Core.Services.RecordsStatus.Deleted),
+                new System.Data.Entity.Core.Objects.ObjectParameter("Date", referenceDate),
+                new System.Data.Entity.Core.Objects.ObjectParameter("RechargeAccountId", RechargeAccountId)
             );
 
             RecordsFound = list.Count();

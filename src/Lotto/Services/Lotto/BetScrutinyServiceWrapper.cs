@@ -1,17 +1,16 @@
 using System;
 using System.Linq;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using System.Collections.Generic;
 using System.Linq.Expressions;
 using BrineRia.Model;
 using BrineRia.Model.Lotto;
 using BrineRia.Core.Services.Lotto;
 using BrineRia.Services.Lotto;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using BrineRia.Model.Tracking;
 using xVal.ServerSide;
 using BrineRia.Core;
-using BrineRia.Core.Exceptions;
 using AutoMapper;
 
 namespace BrineRia.Lotto.Services.Lotto

@@ -2,11 +2,11 @@
 
 using System;
 using System.Collections.Generic;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using System.Linq;
 using System.Linq.Expressions;
 using AutoMapper;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using BrineRia.Core.Services.Lotto;
 using BrineRia.Model;
 using BrineRia.Model.Lotto;

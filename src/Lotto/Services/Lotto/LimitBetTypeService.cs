@@ -11,7 +11,7 @@ using BrineRia.Model.Lotto;
 using BrineRia.Model.Tracking;
 using BrineRia.Services.Lotto;
 using xVal.ServerSide;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using AutoMapper;
 
 

@@ -1,18 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Data.Objects.SqlClient;
+using System.Data.Entity.SqlServer;
 using BrineRia.Core.Services.Lotto;
 using BrineRia.Model;
 using BrineRia.Model.Tracking;
-using BrineRia.Model.Lottery.Interfaces;
-using BrineRia.Model.Lottery.Helpers;
-using BrineRia.Model.Exceptions;
-using BrineRia.Model.Collections;
 using BrineRia.Model.Lotto.Extensions;
 using BrineRia.Core.Extensions;
 using xVal.ServerSide;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 namespace BrineRia.Lotto.Services.Lotto
 {
     public class RestrictedNumberService : IRestrictedNumberService

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
-using System.Data.Objects;
-using System.Data.Objects.DataClasses;
+using System.Data.Entity.Core.Objects;
+using System.Data.Entity.Core.Objects.DataClasses;
 using System.Collections.Generic;
 using System.Linq.Expressions;
 using BrineRia.Model;
