@@ -10,12 +10,19 @@ namespace BrineRia.Model
     /// </summary>
     public abstract class EntityBase : EntityObject
     {
-        protected void Set<T>(ref T field, T value, [CallerMemberName] string property = null)
+        private readonly Dictionary<string, object> _values = new Dictionary<string, object>();
+
+        protected T Get<T>([CallerMemberName] string property = null)
         {
-            if (EqualityComparer<T>.Default.Equals(field, value))
+            return _values.TryGetValue(property, out var value) ? (T)value : default(T);
+        }
+
+        protected void Set<T>(T value, [CallerMemberName] string property = null)
+        {
+            if (EqualityComparer<T>.Default.Equals(Get<T>(property), value))
                 return;
             ReportPropertyChanging(property);
-            field = value;
+            _values[property] = value;
             ReportPropertyChanged(property);
         }
 

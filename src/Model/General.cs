@@ -19,14 +19,14 @@ namespace BrineRia.Model
     [EdmEntityType(NamespaceName = "GeneralModel", Name = "Settings")]
     public class Settings : EntityBase, ITrackable
     {
-        [EdmScalarProperty(EntityKeyProperty = true, IsNullable = false)] public int Id { get => _Id; set => Set(ref _Id, value); } int _Id;
-        [Required, StringLength(50), EdmScalarProperty(IsNullable = false)] public string TransactionServerIP { get => _TransactionServerIP; set => Set(ref _TransactionServerIP, value); } string _TransactionServerIP;
-        [Range(1, 65535), EdmScalarProperty(IsNullable = false)] public int TransactionServerPort { get => _TransactionServerPort; set => Set(ref _TransactionServerPort, value); } int _TransactionServerPort;
-        [EdmScalarProperty(IsNullable = false)] public bool DirectAuthorizationEnabled { get => _DirectAuthorizationEnabled; set => Set(ref _DirectAuthorizationEnabled, value); } bool _DirectAuthorizationEnabled;
-        [EdmScalarProperty(IsNullable = false)] public string CreatedBy { get => _CreatedBy; set => Set(ref _CreatedBy, value); } string _CreatedBy;
-        [EdmScalarProperty(IsNullable = false)] public DateTime CreationDate { get => _CreationDate; set => Set(ref _CreationDate, value); } DateTime _CreationDate;
-        [EdmScalarProperty] public string ModifiedBy { get => _ModifiedBy; set => Set(ref _ModifiedBy, value); } string _ModifiedBy;
-        [EdmScalarProperty] public DateTime? ModifiedDate { get => _ModifiedDate; set => Set(ref _ModifiedDate, value); } DateTime? _ModifiedDate;
+        [EdmScalarProperty(EntityKeyProperty = true, IsNullable = false)] public int Id { get => Get<int>(); set => Set(value); }
+        [Required, StringLength(50), EdmScalarProperty(IsNullable = false)] public string TransactionServerIP { get => Get<string>(); set => Set(value); }
+        [Range(1, 65535), EdmScalarProperty(IsNullable = false)] public int TransactionServerPort { get => Get<int>(); set => Set(value); }
+        [EdmScalarProperty(IsNullable = false)] public bool DirectAuthorizationEnabled { get => Get<bool>(); set => Set(value); }
+        [EdmScalarProperty(IsNullable = false)] public string CreatedBy { get => Get<string>(); set => Set(value); }
+        [EdmScalarProperty(IsNullable = false)] public DateTime CreationDate { get => Get<DateTime>(); set => Set(value); }
+        [EdmScalarProperty] public string ModifiedBy { get => Get<string>(); set => Set(value); }
+        [EdmScalarProperty] public DateTime? ModifiedDate { get => Get<DateTime?>(); set => Set(value); }
 
         /// <summary>
         /// Throws a RulesException carrying every DataAnnotations error of the settings.

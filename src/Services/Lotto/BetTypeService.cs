@@ -17,6 +17,7 @@ namespace BrineRia.Services.Lotto
     using IsolationLevel = System.Data.IsolationLevel;
     using LottoEntities = Model.LottoEntities;
     using Model;
+    using Model.Tracking;
     using CommonServiceLocator;
     using Core.Extensions;
     using xVal.ServerSide;

@@ -1,0 +1,37 @@
+#!/usr/bin/env bash
+# One command for a clean checkout: installs Mono and PostgreSQL from Debian when missing, starts
+# the cluster, recreates the database from the schema, then runs the tests (default) or the example.
+#   bash run.sh [test|example]      database name: $BRINERIA_DB (default brineria)
+set -euo pipefail
+cd "$(dirname "$0")"
+what=${1:-test}
+db=${BRINERIA_DB:-brineria}
+
+if ! command -v mono >/dev/null || ! command -v pg_ctlcluster >/dev/null; then
+    apt-get update -qq
+    DEBIAN_FRONTEND=noninteractive apt-get install -y -qq mono-complete postgresql >/dev/null
+fi
+version=$(ls /etc/postgresql | sort -n | tail -n 1)
+pg_ctlcluster "$version" main start 2>/dev/null || true
+until pg_isready -q -h localhost; do sleep 1; done
+su postgres -c "psql -q -c \"ALTER USER postgres PASSWORD 'postgres'\""
+
+export PGHOST=localhost PGUSER=postgres PGPASSWORD=postgres
+dropdb --if-exists "$db"
+createdb "$db"
+for sql in stubs/NpgsqlEntityStandIn.sql src/Model/General.sql src/Model/Lotto.sql src/Model/Accounting.sql \
+           src/Model/Recharge.sql src/Model/Procedures.sql; do
+    psql -q -v ON_ERROR_STOP=1 -d "$db" -f "$sql"
+done
+
+if [ "$what" = example ]; then
+    dotnet build -nologo -v q example/Example.csproj
+    mono example/bin/Debug/net48/Example.exe
+else
+    status=0 log=$(mktemp)
+    dotnet test tests/BrineRia.Tests > "$log" 2>&1 || status=$?
+    cat "$log"
+    # The plain closing line: "N passed, N failed".
+    sed -n 's/.*Failed: *\([0-9]*\), Passed: *\([0-9]*\),.*/\2 passed, \1 failed/p' "$log" | tail -n 1
+    exit "$status"
+fi
