@@ -12,11 +12,11 @@ if ! command -v mono >/dev/null || ! command -v pg_ctlcluster >/dev/null; then
     DEBIAN_FRONTEND=noninteractive apt-get install -y -qq mono-complete postgresql >/dev/null
 fi
 version=$(ls /etc/postgresql | sort -n | tail -n 1)
-pg_ctlcluster "$version" main start 2>/dev/null || true
+pg_ctlcluster "$version" main start >/dev/null 2>&1 || true
 until pg_isready -q -h localhost; do sleep 1; done
 su postgres -c "psql -q -c \"ALTER USER postgres PASSWORD 'postgres'\""
 
-export PGHOST=localhost PGUSER=postgres PGPASSWORD=postgres
+export PGHOST=localhost PGUSER=postgres PGPASSWORD=postgres PGOPTIONS=--client-min-messages=warning
 dropdb --if-exists "$db"
 createdb "$db"
 for sql in stubs/NpgsqlEntityStandIn.sql src/Model/General.sql src/Model/Lotto.sql src/Model/Accounting.sql \
