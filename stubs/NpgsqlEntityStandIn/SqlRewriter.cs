@@ -7,8 +7,8 @@ namespace NpgsqlEntityStandIn
 {
     static class SqlRewriter
     {
-        static readonly Regex Tokens = new Regex(@"(?<n>\bN)?(?<s>'(?:[^']|'')*')|\[(?<id>[^\]]*)\]|\bAS (?<cast>bit|tinyint|datetime2?|nvarchar\(max\))\)|\b(?<like>LIKE)\b|\bDATEPART \((?<part>\w+),", RegexOptions.IgnoreCase);
-        static readonly Dictionary<string, string> Casts = new Dictionary<string, string> { ["bit"] = "boolean", ["tinyint"] = "smallint", ["datetime"] = "timestamp", ["datetime2"] = "timestamp", ["nvarchar(max)"] = "text" };
+        static readonly Regex Tokens = new Regex(@"(?<n>\bN)?(?<s>'(?:[^']|'')*')|\[(?<id>[^\]]*)\]|\bAS (?<cast>bit|tinyint|datetime2?|nvarchar\(max\)|uniqueidentifier)\)|\b(?<like>LIKE)\b|\bDATEPART \((?<part>\w+),", RegexOptions.IgnoreCase);
+        static readonly Dictionary<string, string> Casts = new Dictionary<string, string> { ["bit"] = "boolean", ["tinyint"] = "smallint", ["datetime"] = "timestamp", ["datetime2"] = "timestamp", ["nvarchar(max)"] = "text", ["uniqueidentifier"] = "uuid" };
         static readonly Regex Identity = new Regex(@"\s*SELECT (?<cols>[^\r\n]*)\s+FROM [^\r\n]*\s+WHERE @@ROWCOUNT > 0 AND .*", RegexOptions.Singleline);
         static readonly Regex Verb = new Regex(@"^(?<v>INSERT|DELETE) (?="")", RegexOptions.Multiline);
         static readonly Regex Top = new Regex(@"\bTOP \((?<n>[^)]*)\) ");

@@ -253,5 +253,66 @@ namespace BrineRia.Tests
             Assert.False(new PaymentDetailService().GetPaymentDetails().Any(p => p.Id == payment.Id));
             Assert.Null(new PaymentDetailService().GetPaymentDetailForLotteryTicket(0));
         }
+
+        [Fact]
+        public void DetailUpdates_WithNoAggregateId_MoveTheEntryToANewAggregateForTheSportBookAndDate()
+        {
+            var first = NewExpense();
+            new AggregateExpenseService().AddAggregateExpense(first);
+            var expense = new ExpenseDetail { Amount = 20, Status = Active };
+            new ExpenseDetailService().AddExpenseDetail(expense, ExpenseCode(), first.Id);
+            int sportBook = SportBook();
+            Assert.True(new ExpenseDetailService().UpdateExpenseDetail(new ExpenseDetail { Id = expense.Id, Amount = 12 }, ExpenseCode(), 0, sportBook, Day));
+            ExpenseTotal(first.Id, 0);
+            var created = new AggregateExpenseService().GetAggregateExpense(Day, sportBook);
+            Assert.Equal(Active, created.Status);
+            ExpenseTotal(created.Id, 12);
+
+            var income = new AggregateIncome { Date = Day, SportBookId = SportBook(), Status = Active };
+            new AggregateIncomeService().AddAggregateIncome(income);
+            var entry = new IncomeDetail { Amount = 30, Status = Active };
+            new IncomeDetailService().AddIncomeDetail(entry, IncomeCode(), income.Id);
+            sportBook = SportBook();
+            Assert.True(new IncomeDetailService().UpdateIncomeDetail(new IncomeDetail { Id = entry.Id, Amount = 35 }, IncomeCode(), 0, sportBook, Day));
+            IncomeTotal(income.Id, 0);
+            IncomeTotal(new AggregateIncomeService().GetAggregateIncome(Day, sportBook).Id, 35);
+        }
+
+        [Fact]
+        public void Machines_KeepTheirOwnCodeOnUpdate_AndADeletedMachineStillHoldsItsCode()
+        {
+            var slot = new MachineType { Name = Unique("Slot "), Status = Active };
+            var poker = new MachineType { Name = Unique("Poker "), Status = Active };
+            new MachineTypeService().AddMachineType(slot);
+            new MachineTypeService().AddMachineType(poker);
+            string code = Unique("M");
+            var machine = new Machine { MachineCode = code, Status = Active, MachineType = new MachineType { Id = slot.Id } };
+            new MachineService().AddMachine(machine);
+            Assert.True(new MachineService().UpdateMachine(new Machine { Id = machine.Id, MachineCode = code, Status = Deleted, MachineType = new MachineType { Id = poker.Id } }));
+            var stored = new MachineService().GetMachine(machine.Id);
+            Assert.Equal(new object[] { poker.Id, Active }, new object[] { stored.MachineType.Id, stored.Status });
+            new MachineService().DeleteMachine(machine.Id);
+            Refused(() => new MachineService().AddMachine(new Machine { MachineCode = code, Status = Active, MachineType = new MachineType { Id = slot.Id } }), "MachineCode");
+        }
+
+        [Fact]
+        public void InvalidEntries_AreRefusedWithRulesException_AndChangeNoTotal()
+        {
+            Refused(() => new ExpenseCodeService().AddExpenseCode(new ExpenseCode { Code = "EX", Status = Active }), "Description");
+            Refused(() => new IncomeCodeService().UpdateIncomeCode(new IncomeCode { Id = IncomeCode(), Code = "INCOME-CODE-TOO-LONG", Description = "Rent" }), "Code");
+            Refused(() => new MachineTypeService().AddMachineType(new MachineType { Status = Active }), "Name");
+            Refused(() => new MachineService().AddMachine(new Machine { Status = Active }), "MachineCode");
+            Refused(() => new MachineDetailService().AddMachineDetail(new MachineDetail { Status = Active }), "Description");
+
+            var expense = NewExpense();
+            new AggregateExpenseService().AddAggregateExpense(expense);
+            Refused(() => new ExpenseDetailService().AddExpenseDetail(new ExpenseDetail { Amount = 0, Status = Active }, ExpenseCode(), expense.Id), "Amount");
+            Refused(() => new ExpenseDetailService().AddCommonExpenseDetail(new ExpenseDetail { Amount = -5, Status = Active }, ExpenseCode(), new[] { expense.Id }), "Amount");
+            ExpenseTotal(expense.Id, 0);
+            var income = new AggregateIncome { Date = Day, SportBookId = SportBook(), Status = Active };
+            new AggregateIncomeService().AddAggregateIncome(income);
+            Refused(() => new IncomeDetailService().AddIncomeDetail(new IncomeDetail { Amount = 0, Status = Active }, IncomeCode(), income.Id), "Amount");
+            IncomeTotal(income.Id, 0);
+        }
     }
 }

@@ -55,8 +55,8 @@ namespace BrineRia.Services.Accounting
         }
 
         /// <summary>
-        /// One detail object is passed to AddExpense for every aggregate id; the rows are written
-        /// by a single save at the end.
+        /// Each aggregate id gets its own entry with the given amount and status; the rows are
+        /// written by a single save at the end.
         /// </summary>
         public bool AddCommonExpenseDetail(ExpenseDetail expenseDetailToAdd, int expenseCode, int[] expenseAggregate)
         {
@@ -65,7 +65,7 @@ namespace BrineRia.Services.Accounting
             {
                 foreach (var expenseAggregateId in expenseAggregate)
                 {
-                    AddExpense(expenseDetailToAdd, expenseCode, expenseAggregateId);
+                    AddExpense(new ExpenseDetail { Amount = expenseDetailToAdd.Amount, Status = expenseDetailToAdd.Status }, expenseCode, expenseAggregateId);
                 }
 
                 isCreated = _db.SaveChanges() > 0;

@@ -75,6 +75,7 @@ namespace BrineRia.Services.Accounting
                     paymentDetailToAdd.AggregatePayment = _dbAccounting.AggregatePayments.First(p => p.Id == paymentAggregateId);
                 }
 
+                paymentDetailToAdd.SetTrackingData();
                 // When paymentAggregateId is zero or less, the caller must have already set
                 // AggregatePayment on the detail. Otherwise this line throws a
                 // NullReferenceException.
