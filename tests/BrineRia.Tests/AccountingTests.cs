@@ -311,7 +311,8 @@ namespace BrineRia.Tests
             ExpenseTotal(expense.Id, 0);
             var income = new AggregateIncome { Date = Day, SportBookId = SportBook(), Status = Active };
             new AggregateIncomeService().AddAggregateIncome(income);
-            Refused(() => new IncomeDetailService().AddIncomeDetail(new IncomeDetail { Amount = 0, Status = Active }, IncomeCode(), income.Id), "Amount");
+            // AddIncomeDetail rethrows every error as a plain Exception carrying the message.
+            Assert.StartsWith("Amount:", Assert.Throws<Exception>(() => new IncomeDetailService().AddIncomeDetail(new IncomeDetail { Amount = 0, Status = Active }, IncomeCode(), income.Id)).Message);
             IncomeTotal(income.Id, 0);
         }
     }

@@ -23,7 +23,7 @@ namespace BrineRia.Tests
             return lottery;
         }
 
-        BetType NewBetType() => new BetType { Name = Unique("T"), Status = 1, DigitNumbers = 2, CreatedBy = "test", CreationDate = DateTime.Now };
+        BetType NewBetType() => new BetType { Name = Unique("T"), Status = 1, Lottos = 1, BetNumbers = 1, DigitNumbers = 2, CreatedBy = "test", CreationDate = DateTime.Now };
 
         BetDetail Detail(string numbers, decimal amount, BetType type, DateTime created, params Lottery[] lotteries) =>
             new BetDetail { Numbers = numbers, LottoId = string.Join(" ", lotteries.Select(l => l.Id)), Amount = amount, Status = 1, BetType = type, CreatedBy = "test", CreationDate = created };
@@ -42,8 +42,7 @@ namespace BrineRia.Tests
             return bet;
         }
 
-        /// <summary>A bet for today's drawing with one detail.</summary>
-        Bet TodayBet(byte status) => AddBet(status, DateTime.Now, DateTime.Today, false, Detail("12", 1m, NewBetType(), DateTime.Now, NewLottery()));
+        Bet TodayBet(byte status) => AddBet(status, DateTime.Now, DateTime.Today, false);
 
         Guid AdminWithPassword(string password)
         {
@@ -117,7 +116,7 @@ namespace BrineRia.Tests
         [Fact]
         public void BetScrutiny_marks_the_days_winners_and_losers_and_lists_the_pending_days()
         {
-            var day = new DateTime(1950, 1, 1).AddDays(Rng.Next(3650));
+            var day = new DateTime(1900, 1, 1).AddDays(Rng.Next(21900));
             var lottery = NewLottery();
             var type = NewBetType();
             _db.AddToResults(new Result { Date = day, Time = new TimeSpan(12, 0, 0), Prizes = "12 34 56", Status = 1, Lottery = lottery, CreatedBy = "test", CreationDate = DateTime.Now });

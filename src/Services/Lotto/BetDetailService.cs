@@ -41,7 +41,7 @@ namespace BrineRia.Services.Lotto
                 context.BetDetails
                     .Include("Bet")
                     .Include("BetType")
-                    .Where(p => p.Status == 1)
+                    .Where(p => p.Status != 0)
                     .AsQueryable());
 
         #endregion

@@ -1,5 +1,4 @@
 using System;
-using System.Configuration;
 using System.Data;
 using System.Linq;
 using BrineRia.Lotto.Services.Properties;
@@ -13,20 +12,6 @@ namespace BrineRia.Lotto.Services.Lotto
         public class spOTPVerifyOTPDataTable : DataTable { }
         public class spFacadeLotVoidBetsDataTable : DataTable { }
         public class spFacadeLotPayBetsDataTable : DataTable { }
-    }
-}
-
-namespace BrineRia.Lotto.Services.Properties
-{
-    /// <summary>Mono's settings provider reads only the entry assembly's .config; this takes the
-    /// application settings from the AppDomain's configuration file, as .NET does (test or web hosts).</summary>
-    internal sealed partial class Settings
-    {
-        Settings() => SettingsLoaded += (sender, e) =>
-        {
-            if (ConfigurationManager.GetSection("applicationSettings/" + GetType().FullName) is ClientSettingsSection section)
-                foreach (SettingElement setting in section.Settings) this[setting.Name] = setting.Value.ValueXml.InnerText;
-        };
     }
 }
 
