@@ -62,7 +62,7 @@ namespace BrineRia.Tests
 
         // Job 15: the three aggregate services share one shape, one test each.
         [Fact]
-        public void AggregateExpenses_AddGetVerifyUpdateDelete()
+        public void Aggregate_expenses_add_get_verify_update_delete()
         {
             int sportBook = SportBook();
             Assert.False(new AggregateExpenseService().VerifyAggregateExpense(Day, sportBook));
@@ -86,7 +86,7 @@ namespace BrineRia.Tests
         }
 
         [Fact]
-        public void AggregateIncomes_AddGetVerifyUpdateDelete()
+        public void Aggregate_incomes_add_get_verify_update_delete()
         {
             int sportBook = SportBook();
             Assert.False(new AggregateIncomeService().VerifyAggregateIncome(Day, sportBook));
@@ -108,7 +108,7 @@ namespace BrineRia.Tests
         }
 
         [Fact]
-        public void AggregatePayments_AddGetVerifyUpdateDelete()
+        public void Aggregate_payments_add_get_verify_update_delete()
         {
             int sportBook = SportBook();
             Assert.False(new AggregatePaymentService().VerifyAggregatePayment(Day, sportBook));
@@ -131,7 +131,7 @@ namespace BrineRia.Tests
 
         // Job 16
         [Fact]
-        public void ExpenseAndIncomeCodes_AddListGetUpdateDelete()
+        public void Expense_and_income_codes_add_list_get_update_delete()
         {
             int expense = ExpenseCode();
             Assert.True(new ExpenseCodeService().GetExpenseCodes().Any(c => c.Id == expense));
@@ -153,7 +153,7 @@ namespace BrineRia.Tests
 
         // Job 17
         [Fact]
-        public void ExpenseDetails_AggregatesFollowEveryChange()
+        public void Expense_details_aggregates_follow_every_change()
         {
             int code = ExpenseCode();
             var first = NewExpense();
@@ -177,7 +177,7 @@ namespace BrineRia.Tests
         }
 
         [Fact]
-        public void IncomeDetails_AggregateFollowsAddUpdateDelete()
+        public void Income_details_aggregate_follows_add_update_delete()
         {
             int code = IncomeCode();
             var aggregate = new AggregateIncome { Date = Day, SportBookId = SportBook(), Status = Active };
@@ -195,7 +195,7 @@ namespace BrineRia.Tests
 
         // Job 18
         [Fact]
-        public void Machines_TypesMachinesAndDetails()
+        public void Machines_types_machines_and_details()
         {
             var type = new MachineType { Name = Unique("Slot "), Status = Active };
             Assert.True(new MachineTypeService().AddMachineType(type));
@@ -228,7 +228,7 @@ namespace BrineRia.Tests
 
         // Job 19
         [Fact]
-        public void PaymentDetails_OnlyForTheTicketsSecurityCode()
+        public void Payment_details_only_for_the_tickets_security_code()
         {
             int secret = Rnd.Next(100000, 999999);
             var lotto = new LottoEntities();
@@ -255,7 +255,7 @@ namespace BrineRia.Tests
         }
 
         [Fact]
-        public void DetailUpdates_WithNoAggregateId_MoveTheEntryToANewAggregateForTheSportBookAndDate()
+        public void Detail_updates_with_no_aggregate_id_move_the_entry_to_a_new_aggregate_for_the_sport_book_and_date()
         {
             var first = NewExpense();
             new AggregateExpenseService().AddAggregateExpense(first);
@@ -279,7 +279,7 @@ namespace BrineRia.Tests
         }
 
         [Fact]
-        public void Machines_KeepTheirOwnCodeOnUpdate_AndADeletedMachineStillHoldsItsCode()
+        public void Machines_keep_their_own_code_on_update_and_a_deleted_machine_still_holds_its_code()
         {
             var slot = new MachineType { Name = Unique("Slot "), Status = Active };
             var poker = new MachineType { Name = Unique("Poker "), Status = Active };
@@ -296,7 +296,7 @@ namespace BrineRia.Tests
         }
 
         [Fact]
-        public void InvalidEntries_AreRefusedWithRulesException_AndChangeNoTotal()
+        public void Invalid_entries_are_refused_with_rules_exception_and_change_no_total()
         {
             Refused(() => new ExpenseCodeService().AddExpenseCode(new ExpenseCode { Code = "EX", Status = Active }), "Description");
             Refused(() => new IncomeCodeService().UpdateIncomeCode(new IncomeCode { Id = IncomeCode(), Code = "INCOME-CODE-TOO-LONG", Description = "Rent" }), "Code");

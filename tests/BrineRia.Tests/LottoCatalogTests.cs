@@ -377,17 +377,17 @@ namespace BrineRia.Tests
             db.SaveChanges();
             Assert.Throws<NullReferenceException>(() => new SettingsService().GetCurrentSettings());
 
-            var stored = new Settings { TransactionServerIP = "10.0.0.1", TransactionServerPort = 9000, CreatedBy = "setup", CreationDate = DateTime.Now.AddDays(-1) };
+            var stored = new Settings { TransactionServerIP = "127.0.0.1", TransactionServerPort = 9000, CreatedBy = "setup", CreationDate = DateTime.Now.AddDays(-1) };
             db.AddToSettingsSet(stored);
             db.SaveChanges();
-            new SettingsService().SaveApplicationSettings(new Settings { Id = stored.Id, TransactionServerIP = "1.2.3.4", TransactionServerPort = 1, DirectAuthorizationEnabled = true, CreatedBy = "intruder" });
+            new SettingsService().SaveApplicationSettings(new Settings { Id = stored.Id, TransactionServerIP = "127.0.0.2", TransactionServerPort = 1, DirectAuthorizationEnabled = true, CreatedBy = "intruder" });
             var saved = new SettingsService().GetCurrentSettings();
-            Assert.Equal(new object[] { "10.0.0.1", 9000, true, "setup" }, new object[] { saved.TransactionServerIP, saved.TransactionServerPort, saved.DirectAuthorizationEnabled, saved.CreatedBy });
+            Assert.Equal(new object[] { "127.0.0.1", 9000, true, "setup" }, new object[] { saved.TransactionServerIP, saved.TransactionServerPort, saved.DirectAuthorizationEnabled, saved.CreatedBy });
             Assert.NotNull(saved.ModifiedDate);
 
             stored.TransactionServerPort = 0;
             db.SaveChanges();
-            var errors = Assert.Throws<RulesException>(() => new SettingsService().SaveApplicationSettings(new Settings { Id = stored.Id, TransactionServerIP = "10.0.0.1", TransactionServerPort = 9000 })).Errors;
+            var errors = Assert.Throws<RulesException>(() => new SettingsService().SaveApplicationSettings(new Settings { Id = stored.Id, TransactionServerIP = "127.0.0.1", TransactionServerPort = 9000 })).Errors;
             Assert.Equal("TransactionServerPort", Assert.Single(errors).PropertyName);
             Assert.True(new SettingsService().GetCurrentSettings().DirectAuthorizationEnabled);
             stored.TransactionServerPort = 9000;

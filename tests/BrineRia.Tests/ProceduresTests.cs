@@ -56,7 +56,7 @@ namespace BrineRia.Tests
         byte[] DetailStatusesOf(int betId) => _db.BetDetails.Where(d => d.Bet.Id == betId).Select(d => d.Status).ToArray();
 
         [Fact]
-        public void VoidBet_with_a_one_time_password_voids_the_pending_bet_and_spends_the_password()
+        public void Void_bet_with_a_one_time_password_voids_the_pending_bet_and_spends_the_password()
         {
             var service = new BetService();
             var bet = TodayBet(1);
@@ -73,7 +73,7 @@ namespace BrineRia.Tests
         }
 
         [Fact]
-        public void VoidBet_with_direct_authorization_reports_missing_bets_wrong_statuses_and_refusals()
+        public void Void_bet_with_direct_authorization_reports_missing_bets_wrong_statuses_and_refusals()
         {
             var service = new BetService();
             Assert.Equal(VoidBetResult.BetNotFound, service.VoidBet(int.MaxValue, "clerk", Guid.Empty, null, true).Result);
@@ -85,7 +85,7 @@ namespace BrineRia.Tests
         }
 
         [Fact]
-        public void PayBet_with_a_one_time_password_pays_a_winner_once()
+        public void Pay_bet_with_a_one_time_password_pays_a_winner_once()
         {
             var service = new BetService();
             var bet = TodayBet(2);
@@ -100,7 +100,7 @@ namespace BrineRia.Tests
         }
 
         [Fact]
-        public void PayBet_refuses_other_users_passwords_missing_bets_and_bets_that_did_not_win()
+        public void Pay_bet_refuses_other_users_passwords_missing_bets_and_bets_that_did_not_win()
         {
             var service = new BetService();
             var winner = TodayBet(2);
@@ -114,7 +114,7 @@ namespace BrineRia.Tests
         }
 
         [Fact]
-        public void BetScrutiny_marks_the_days_winners_and_losers_and_lists_the_pending_days()
+        public void Bet_scrutiny_marks_the_days_winners_and_losers_and_lists_the_pending_days()
         {
             var day = new DateTime(1900, 1, 1).AddDays(Rng.Next(21900));
             var lottery = NewLottery();
@@ -147,7 +147,7 @@ namespace BrineRia.Tests
         }
 
         [Fact]
-        public void ChartService_sums_the_lottery_bets_placed_in_the_range_only()
+        public void Chart_service_sums_the_lottery_bets_placed_in_the_range_only()
         {
             var start = new DateTime(1970, 1, 1).AddDays(Rng.Next(3650));
             var end = start.AddDays(2).AddSeconds(-1);
@@ -172,7 +172,7 @@ namespace BrineRia.Tests
         }
 
         [Fact]
-        public void ChartService_sums_sportbook_aggregates_and_sports_bets_in_the_range_only()
+        public void Chart_service_sums_sportbook_aggregates_and_sports_bets_in_the_range_only()
         {
             var start = new DateTime(1970, 1, 1).AddDays(Rng.Next(3650));
             var end = start.AddDays(2).AddSeconds(-1);

@@ -50,7 +50,7 @@ namespace BrineRia.Tests
     public class CommissionProfileTests : ProfileTest
     {
         [Fact]
-        public void AddGetUpdateAndDeleteACommissionProfile()
+        public void Add_get_update_and_delete_a_commission_profile()
         {
             var lottery = NewLottery(2);
             var single = NewBetType(1, 1, 2);
@@ -82,7 +82,7 @@ namespace BrineRia.Tests
         }
 
         [Fact]
-        public void SearchFiltersCountsSortsAndPages()
+        public void Search_filters_counts_sorts_and_pages()
         {
             var tag = Unique("Pg");
             var service = new CommissionService();
@@ -102,7 +102,7 @@ namespace BrineRia.Tests
         }
 
         [Fact]
-        public void UpdateWithAnUnknownBetTypeSavesNothingAndNullEmptiesIt()
+        public void Update_with_an_unknown_bet_type_saves_nothing_and_null_empties_it()
         {
             NewBetType(2, 1, 9);
             var profile = new CommissionProfile { Profile = Unique("Com") };
@@ -116,7 +116,7 @@ namespace BrineRia.Tests
         }
 
         [Fact]
-        public void DeleteIsRefusedOnlyWhileAnActiveStoringCenterUsesTheProfile()
+        public void Delete_is_refused_only_while_an_active_storing_center_uses_the_profile()
         {
             var service = new CommissionService();
             var used = new CommissionProfile { Profile = Unique("Com") };
@@ -138,7 +138,7 @@ namespace BrineRia.Tests
     public class ValuePaymentProfileTests : ProfileTest
     {
         [Fact]
-        public void AddFindUpdateAndDeleteAValuePaymentProfile()
+        public void Add_find_update_and_delete_a_value_payment_profile()
         {
             var lottery = NewLottery(2);
             var single = NewBetType(1, 1, 2);
@@ -167,7 +167,7 @@ namespace BrineRia.Tests
         }
 
         [Fact]
-        public void DeleteIsRefusedWhileANotInactiveStoringCenterUsesIt()
+        public void Delete_is_refused_while_a_not_inactive_storing_center_uses_it()
         {
             var used = new ValuePaymentProfile { Profile = Unique("Val") };
             var free = new ValuePaymentProfile { Profile = Unique("Val") };
@@ -186,7 +186,7 @@ namespace BrineRia.Tests
     public class LimitBetTypeProfileTests : ProfileTest
     {
         [Fact]
-        public void AddFindUpdateAndDeleteALimitProfile()
+        public void Add_find_update_and_delete_a_limit_profile()
         {
             var a = NewLottery(7);
             var b = NewLottery(7);
@@ -215,7 +215,7 @@ namespace BrineRia.Tests
         }
 
         [Fact]
-        public void NamesMustBeGivenAndNeverReused()
+        public void Names_must_be_given_and_never_reused()
         {
             var name = Unique("Lim");
             var profile = new LimitBetTypeProfile { Profile = name };
@@ -230,7 +230,7 @@ namespace BrineRia.Tests
         }
 
         [Fact]
-        public void DeleteIsRefusedWhileAnyActiveAssigneeHoldsTheProfile()
+        public void Delete_is_refused_while_any_active_assignee_holds_the_profile()
         {
             var holders = new Action<LimitBetTypeProfile, byte>[]
             {
@@ -265,7 +265,7 @@ namespace BrineRia.Tests
             Assert.Throws<RulesException>(() => new RestrictedNumberService().AddRestrictedNumber(number, null)).Errors.Select(e => e.PropertyName + ":" + e.ErrorMessage.Split(' ')[1]).ToArray();
 
         [Fact]
-        public void AddListUpdateAndDeleteARestrictedNumber()
+        public void Add_list_update_and_delete_a_restricted_number()
         {
             var a = NewLottery(6);
             var b = NewLottery(6);
@@ -292,7 +292,7 @@ namespace BrineRia.Tests
         }
 
         [Fact]
-        public void ValidateReportsEveryBrokenRule()
+        public void Validate_reports_every_broken_rule()
         {
             var one = NewLottery(6);
             var two = NewLottery(6);

@@ -53,7 +53,7 @@ namespace BrineRia.Tests
         static RechargeAccountService Service => new RechargeAccountService();
 
         [Fact]
-        public void AccountsOfEachOwnerAreItsActiveAccountsOfThatKind()
+        public void Accounts_of_each_owner_are_its_active_accounts_of_that_kind()
         {
             int partnership = NewId(), center1 = NewId(), center2 = NewId(), book = NewId(), group = NewId();
             var partnershipAccounts = new[] { Account("P", partnership, 1), Account("P", partnership, 2) };
@@ -74,7 +74,7 @@ namespace BrineRia.Tests
         }
 
         [Fact]
-        public void AccountsWithStoringCentersAreItsOwnItsGroupsAndSportsbooksItFunded()
+        public void Accounts_with_storing_centers_are_its_own_its_groups_and_sportsbooks_it_funded()
         {
             int center = NewId(), book = NewId();
             var group = new RechargeBanSportBookGroup { Name = Unique("Group"), StoringCenterId = center, CreatedBy = "tester", CreationDate = DateTime.Now };
@@ -93,7 +93,7 @@ namespace BrineRia.Tests
         }
 
         [Fact]
-        public void PagedSearchFiltersByNameOrIdSortsAndPagesLeavingDeletedOut()
+        public void Paged_search_filters_by_name_or_id_sorts_and_pages_leaving_deleted_out()
         {
             var name = Unique("Paged");
             var accounts = new[] { Account("P", NewId(), balance: 5, name: name + "a"), Account("C", NewId(), balance: 7, name: name + "b"), Account("B", NewId(), balance: 6, name: name + "c") };
@@ -106,7 +106,7 @@ namespace BrineRia.Tests
         }
 
         [Fact]
-        public void DeleteIsRefusedWhileTheBalanceIsPositiveAndHidesTheAccount()
+        public void Delete_is_refused_while_the_balance_is_positive_and_hides_the_account()
         {
             var funded = Account("P", NewId(), balance: 0.01m);
             var empty = Account("P", NewId());
@@ -118,7 +118,7 @@ namespace BrineRia.Tests
         }
 
         [Fact]
-        public void AvailableBalancesAreTheOperatorsOnesOrNullWhenItCannotBeReached()
+        public void Available_balances_are_the_operators_ones_or_null_when_it_cannot_be_reached()
         {
             Operations.Credit(4, 25m, 3.5m);
             var balances = Service.GetAvailableBalances("u", "pw").ToList();
@@ -131,7 +131,7 @@ namespace BrineRia.Tests
         }
 
         [Fact]
-        public void ApplyBalancesAddsEachToThePartnershipAndAppliesThemAtTheOperator()
+        public void Apply_balances_adds_each_to_the_partnership_and_applies_them_at_the_operator()
         {
             int partnership = NewId();
             var claro = Account("P", partnership, 1, 10);
@@ -144,7 +144,7 @@ namespace BrineRia.Tests
         }
 
         [Fact]
-        public void TransfersMoveTheAmountAndAShortfallOrMissingAccountGivesANegativeCode()
+        public void Transfers_move_the_amount_and_a_shortfall_or_missing_account_gives_a_negative_code()
         {
             int partnership = NewId(), center = NewId(), book = NewId(), group = NewId();
             var accounts = new[] { Account("P", partnership, 4, 100), Account("C", center, 4), Account("B", book, 4), Account("G", group, 4) };
@@ -159,7 +159,7 @@ namespace BrineRia.Tests
         }
 
         [Fact]
-        public void RevertBalanceReturnsTheBalanceToItsFunderAndEnablesOrDisables()
+        public void Revert_balance_returns_the_balance_to_its_funder_and_enables_or_disables()
         {
             int center = NewId(), book = NewId();
             var centerAccount = Account("C", center, 2, 50);
@@ -191,7 +191,7 @@ namespace BrineRia.Tests
         static IEnumerable<int> Items(int center) => Service.GetBanSportBookGroupItemsByStoringCenterId(center).Select(i => i.BanSportBookId).OrderBy(i => i);
 
         [Fact]
-        public void AddedGroupIsActiveWithItsSportsbooksAndFoundByNameAndCenter()
+        public void Added_group_is_active_with_its_sportsbooks_and_found_by_name_and_center()
         {
             int center = NewId(), book1 = NewId(), book2 = NewId();
             var name = Unique("Group");
@@ -207,7 +207,7 @@ namespace BrineRia.Tests
         }
 
         [Fact]
-        public void UpdateDropsUnlistedSportsbooksKeepsListedOnesAndAddsNewOnes()
+        public void Update_drops_unlisted_sportsbooks_keeps_listed_ones_and_adds_new_ones()
         {
             int center = NewId(), book1 = NewId(), book2 = NewId(), book3 = NewId();
             var name = Unique("Group");
@@ -226,7 +226,7 @@ namespace BrineRia.Tests
         }
 
         [Fact]
-        public void DeleteMarksTheGroupAndItsSportsbooksDeleted()
+        public void Delete_marks_the_group_and_its_sportsbooks_deleted()
         {
             int center = NewId();
             var name = Unique("Group");
@@ -259,7 +259,7 @@ namespace BrineRia.Tests
         }
 
         [Fact]
-        public void AddedProfileHasADetailPerProductAndIsFoundByNameOrId()
+        public void Added_profile_has_a_detail_per_product_and_is_found_by_name_or_id()
         {
             var name = Unique("Profile");
             var id = AddProfile(name, 1, 4);
@@ -273,7 +273,7 @@ namespace BrineRia.Tests
         }
 
         [Fact]
-        public void UpdateChangesTheNameAndTheCommissionsOfTheProfilesOwnProducts()
+        public void Update_changes_the_name_and_the_commissions_of_the_profiles_own_products()
         {
             var name = Unique("Profile");
             var id = AddProfile(name, 1, 2);
@@ -300,7 +300,7 @@ namespace BrineRia.Tests
         static int[] UsersOf(int id) => Stored(db => db.RechargeBanUserCommissionProfiles.Where(l => l.RechargeCommissionProfile.Id == id).Select(l => l.BanUserId).OrderBy(u => u).ToArray());
 
         [Fact]
-        public void AssignmentsAreAddedKeptMovedAndRemovedAndDeleteWaitsForNone()
+        public void Assignments_are_added_kept_moved_and_removed_and_delete_waits_for_none()
         {
             int user1 = NewId(), user2 = NewId(), user3 = NewId();
             var name = Unique("Profile");
@@ -328,7 +328,7 @@ namespace BrineRia.Tests
         static RechargeService Service => new RechargeService(new RechargeEntities());
 
         [Fact]
-        public void RechargesAreFoundByIdAndByDayAccountAndPhone()
+        public void Recharges_are_found_by_id_and_by_day_account_and_phone()
         {
             var phone = NewPhone();
             RechargeAccount account1 = Account("B", NewId()), account2 = Account("B", NewId());
@@ -352,7 +352,7 @@ namespace BrineRia.Tests
         static bool VoidedAtOperator(Recharge recharge) => Operations.Recharges.Any(r => r.ReferenceNumber == recharge.Id.ToString() && r.Voided);
 
         [Theory, InlineData(1), InlineData(2), InlineData(4)]
-        public void VoidRechargeVoidsAtTheOperatorThenLocally(int product)
+        public void Void_recharge_voids_at_the_operator_then_locally(int product)
         {
             var recharge = NewRecharge(Account("B", NewId(), product), product, DateTime.Today, NewPhone());
             Sell(product, recharge);
@@ -364,7 +364,7 @@ namespace BrineRia.Tests
         }
 
         [Fact]
-        public void VoidIsRefusedForVivaForAVoidedRechargeAndWhenTheOperatorRefuses()
+        public void Void_is_refused_for_viva_for_a_voided_recharge_and_when_the_operator_refuses()
         {
             var account = Account("B", NewId());
             var viva = NewRecharge(account, 3, DateTime.Today, NewPhone());
