@@ -57,6 +57,12 @@ namespace BrineRia.Tests
 
         protected CallerTest()
         {
+            NextRequest();
+        }
+
+        /// <summary>A new unit of work, as the front end starts one for each request.</summary>
+        protected static void NextRequest()
+        {
             var locator = new UnitOfWorkLocator();
             ServiceLocator.SetLocatorProvider(() => locator);
         }

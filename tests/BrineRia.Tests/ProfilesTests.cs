@@ -6,7 +6,6 @@ using BrineRia.Model;
 using BrineRia.Model.Lotto;
 using BrineRia.Model.Tracking;
 using BrineRia.Services.Lotto;
-using CommonServiceLocator;
 using xVal.ServerSide;
 using Xunit;
 
@@ -27,12 +26,6 @@ namespace BrineRia.Tests
             var betType = new BetType { Name = Unique("B"), Status = 1, Lottos = lottos, BetNumbers = numbers, DigitNumbers = digits, WinnerAmount = 10m };
             new BetTypeService().AddBetType(betType);
             return betType;
-        }
-
-        protected static void NextRequest()
-        {
-            var locator = new UnitOfWorkLocator();
-            ServiceLocator.SetLocatorProvider(() => locator);
         }
 
         protected static void Link<T>(Func<LottoEntities, T> profile, Action<T> link)
