@@ -11,3 +11,7 @@ CREATE TABLE dbo."Settings" (
     "ModifiedBy" varchar(50),
     "ModifiedDate" timestamp
 );
+
+-- The one settings row the application reads; the transaction server is this machine.
+INSERT INTO dbo."Settings" ("TransactionServerIP", "TransactionServerPort", "DirectAuthorizationEnabled", "CreatedBy", "CreationDate")
+VALUES ('127.0.0.1', 9000, false, 'setup', now());

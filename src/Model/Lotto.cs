@@ -45,7 +45,7 @@ namespace BrineRia.Model
 {
     public class LottoEntities : ObjectContext
     {
-        public LottoEntities() : base("name=LottoEntities", "LottoEntities") { }
+        public LottoEntities() : base("name=LottoEntities", "LottoEntities") { ContextOptions.LazyLoadingEnabled = true; }
 
         public ObjectSet<StoringCenter> StoringCenterSet => _StoringCenterSet ?? (_StoringCenterSet = CreateObjectSet<StoringCenter>("StoringCenterSet")); ObjectSet<StoringCenter> _StoringCenterSet;
         public ObjectSet<SportBook> SportBookSet => _SportBookSet ?? (_SportBookSet = CreateObjectSet<SportBook>("SportBookSet")); ObjectSet<SportBook> _SportBookSet;

@@ -372,6 +372,8 @@ namespace BrineRia.Tests
         [Fact]
         public void Settings_keep_the_stored_transaction_server_and_refuse_an_invalid_row()
         {
+            var shipped = new SettingsService().GetCurrentSettings();
+            Assert.Equal(new object[] { "127.0.0.1", 9000, false }, new object[] { shipped.TransactionServerIP, shipped.TransactionServerPort, shipped.DirectAuthorizationEnabled });
             var db = new GeneralEntities();
             foreach (var row in db.SettingsSet.ToList()) db.DeleteObject(row);
             db.SaveChanges();

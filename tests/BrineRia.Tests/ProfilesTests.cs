@@ -117,7 +117,7 @@ namespace BrineRia.Tests
             service.AddCommissionProfile(used);
             service.AddCommissionProfile(free);
             Link(db => db.CommissionProfiles.First(p => p.Id == used.Id), p => p.StoringCenters.Add(new StoringCenter { Status = 1 }));
-            Link(db => db.CommissionProfiles.First(p => p.Id == free.Id), p => p.StoringCenters.Add(new StoringCenter { Status = 0 }));
+            Link(db => db.CommissionProfiles.First(p => p.Id == free.Id), p => { p.StoringCenters.Add(new StoringCenter { Status = 0 }); p.Users.Add(new User { UserId = Guid.NewGuid(), Status = 1 }); p.Terminals.Add(new Terminal { Status = 1 }); p.SportBooks.Add(new SportBook { Status = 1 }); });
             NextRequest();
             Assert.False(new CommissionService().DeleteCommissionProfile(used.Id));
             Assert.True(new CommissionService().DeleteCommissionProfile(free.Id));
@@ -125,6 +125,8 @@ namespace BrineRia.Tests
             var stored = Read(db => db.CommissionProfiles.Include("StoringCenters").Where(p => p.Id == used.Id || p.Id == free.Id).OrderBy(p => p.Id).ToList());
             Assert.Equal(new byte[] { 1, 0 }, stored.Select(p => p.Status));
             Assert.Equal(new[] { 1, 0 }, stored.Select(p => p.StoringCenters.Count));
+            var links = Read(db => db.CommissionProfiles.Include("Users").Include("Terminals").Include("SportBooks").First(p => p.Id == free.Id));
+            Assert.Equal(new[] { 0, 0, 0 }, new[] { links.Users.Count, links.Terminals.Count, links.SportBooks.Count });
         }
     }
 
@@ -167,12 +169,14 @@ namespace BrineRia.Tests
             new ValuePaymentService().AddValuePaymentProfile(used);
             new ValuePaymentService().AddValuePaymentProfile(free);
             Link(db => db.ValuePaymentProfiles.First(p => p.Id == used.Id), p => p.StoringCenters.Add(new StoringCenter { Status = (byte)StoringCenterStatus.Active }));
-            Link(db => db.ValuePaymentProfiles.First(p => p.Id == free.Id), p => p.StoringCenters.Add(new StoringCenter { Status = (byte)StoringCenterStatus.Inactive }));
+            Link(db => db.ValuePaymentProfiles.First(p => p.Id == free.Id), p => { p.StoringCenters.Add(new StoringCenter { Status = (byte)StoringCenterStatus.Inactive }); p.Users.Add(new User { UserId = Guid.NewGuid(), Status = 1 }); p.Terminals.Add(new Terminal { Status = 1 }); p.SportBooks.Add(new SportBook { Status = 1 }); });
             Assert.False(new ValuePaymentService().DeleteValuePaymentProfile(used.Id));
             Assert.True(new ValuePaymentService().DeleteValuePaymentProfile(free.Id));
             var stored = Read(db => db.ValuePaymentProfiles.Include("StoringCenters").Where(p => p.Id == used.Id || p.Id == free.Id).OrderBy(p => p.Id).ToList());
             Assert.Equal(new byte[] { 1, 0 }, stored.Select(p => p.Status));
             Assert.Equal(new[] { 1, 0 }, stored.Select(p => p.StoringCenters.Count));
+            var links = Read(db => db.ValuePaymentProfiles.Include("Users").Include("Terminals").Include("SportBooks").First(p => p.Id == free.Id));
+            Assert.Equal(new[] { 0, 0, 0 }, new[] { links.Users.Count, links.Terminals.Count, links.SportBooks.Count });
         }
     }
 
