@@ -122,11 +122,10 @@ namespace BrineRia.Tests
             Assert.False(new CommissionService().DeleteCommissionProfile(used.Id));
             Assert.True(new CommissionService().DeleteCommissionProfile(free.Id));
             Assert.Throws<InvalidOperationException>(() => new CommissionService().DeleteCommissionProfile(free.Id));
-            var stored = Read(db => db.CommissionProfiles.Include("StoringCenters").Where(p => p.Id == used.Id || p.Id == free.Id).OrderBy(p => p.Id).ToList());
+            var stored = Read(db => db.CommissionProfiles.Include("StoringCenters").Include("Users").Include("Terminals").Include("SportBooks").Where(p => p.Id == used.Id || p.Id == free.Id).OrderBy(p => p.Id).ToList());
             Assert.Equal(new byte[] { 1, 0 }, stored.Select(p => p.Status));
             Assert.Equal(new[] { 1, 0 }, stored.Select(p => p.StoringCenters.Count));
-            var links = Read(db => db.CommissionProfiles.Include("Users").Include("Terminals").Include("SportBooks").First(p => p.Id == free.Id));
-            Assert.Equal(new[] { 0, 0, 0 }, new[] { links.Users.Count, links.Terminals.Count, links.SportBooks.Count });
+            Assert.Equal(new[] { 0, 0, 0 }, new[] { stored[1].Users.Count, stored[1].Terminals.Count, stored[1].SportBooks.Count });
         }
     }
 
@@ -172,11 +171,10 @@ namespace BrineRia.Tests
             Link(db => db.ValuePaymentProfiles.First(p => p.Id == free.Id), p => { p.StoringCenters.Add(new StoringCenter { Status = (byte)StoringCenterStatus.Inactive }); p.Users.Add(new User { UserId = Guid.NewGuid(), Status = 1 }); p.Terminals.Add(new Terminal { Status = 1 }); p.SportBooks.Add(new SportBook { Status = 1 }); });
             Assert.False(new ValuePaymentService().DeleteValuePaymentProfile(used.Id));
             Assert.True(new ValuePaymentService().DeleteValuePaymentProfile(free.Id));
-            var stored = Read(db => db.ValuePaymentProfiles.Include("StoringCenters").Where(p => p.Id == used.Id || p.Id == free.Id).OrderBy(p => p.Id).ToList());
+            var stored = Read(db => db.ValuePaymentProfiles.Include("StoringCenters").Include("Users").Include("Terminals").Include("SportBooks").Where(p => p.Id == used.Id || p.Id == free.Id).OrderBy(p => p.Id).ToList());
             Assert.Equal(new byte[] { 1, 0 }, stored.Select(p => p.Status));
             Assert.Equal(new[] { 1, 0 }, stored.Select(p => p.StoringCenters.Count));
-            var links = Read(db => db.ValuePaymentProfiles.Include("Users").Include("Terminals").Include("SportBooks").First(p => p.Id == free.Id));
-            Assert.Equal(new[] { 0, 0, 0 }, new[] { links.Users.Count, links.Terminals.Count, links.SportBooks.Count });
+            Assert.Equal(new[] { 0, 0, 0 }, new[] { stored[1].Users.Count, stored[1].Terminals.Count, stored[1].SportBooks.Count });
         }
     }
 
