@@ -1,11 +1,11 @@
 #!/usr/bin/env bash
 # One command for a clean checkout: installs Mono and PostgreSQL from Debian when missing, starts
 # the cluster, recreates the database from the schema, then runs the tests (default) or the example.
-#   bash run.sh [test|example]      database name: $BRINERIA_DB (default brineria)
+#   bash run.sh [test|example]
 set -euo pipefail
 cd "$(dirname "$0")"
 what=${1:-test}
-db=${BRINERIA_DB:-brineria}
+db=brineria
 
 if ! command -v mono >/dev/null || ! command -v pg_ctlcluster >/dev/null; then
     apt-get update -qq
