@@ -297,8 +297,13 @@ namespace BrineRia.Tests
             var first = Number(single, "111111222222", one.Id.ToString());
             Assert.True(new RestrictedNumberService().AddRestrictedNumber(first, null));
             Assert.Equal(new[] { "Numbers:numero" }, Errors(Number(single, "111111222222", one.Id.ToString())));
-            Assert.True(new RestrictedNumberService().UpdateRestrictedNumber(Number(single, "333333444444", one.Id.ToString(), 2, first.Id), null));
+            var edit = Number(single, "333333444444", one.Id.ToString(), 2, first.Id);
+            edit.BetType = new BetType { Id = single.Id, Lottos = 1, BetNumbers = 2 };
+            Assert.True(new RestrictedNumberService().UpdateRestrictedNumber(edit, null));
             Assert.Equal(one.Id + " " + one.Id, new RestrictedNumberService().GetRestrictedNumber(first.Id).LottoId);
+            var other = Number(single, "555555666666", one.Id.ToString(), 2);
+            Assert.True(new RestrictedNumberService().AddRestrictedNumber(other, null));
+            Assert.Throws<RulesException>(() => new RestrictedNumberService().UpdateRestrictedNumber(Number(single, "333333444444", one.Id.ToString(), 2, other.Id), null));
             Assert.Equal(new[] { "FinalDate:fecha", "Numbers:ingresar", "LottoId:ingresar" }, Errors(Number(pair, "12345", "", -1)));
             Assert.Equal(new[] { "LottoId:ingresar" }, Errors(Number(pair, "123456", one.Id.ToString())));
             Assert.Equal(new[] { "LottoId:loterias" }, Errors(Number(pair, "123456", one.Id + " " + wrong.Id)));

@@ -82,6 +82,7 @@ namespace BrineRia.Services.Lotto
             // The original must be loaded into this context first, because ApplyPropertyChanges
             // needs a tracked entity with the same key.
             var original = GetBetDetail(betDetailToUpdate.Id);
+            if (original == null) return false;
 
             betDetailToUpdate.SetTrackingData();                
 

@@ -72,8 +72,9 @@ namespace BrineRia.Services.Lotto
         /// <returns>True, jeœli udana operacja, false w przeciwnym razie.</returns>
         public bool DeleteIncompatibleBetType(int id)
         {
-            // A missing or non-existing id yields null here, which is passed on to DeleteObject.
+            // A missing or non-existing id yields null here, and nothing is deleted.
             IncompatibleBet incompatibleBet = GetIncompatibleBetType(id);
+            if (incompatibleBet == null) return false;
             _db.DeleteObject(incompatibleBet);
             return _db.SaveChanges() > 0;
         }

@@ -98,6 +98,7 @@ namespace BrineRia.Services.Lotto
         public bool DeleteSurplus(int id)
         {
             var originalSurplus = GetSurplus(id);
+            if (originalSurplus == null) return false;
             // Both names refer to the same tracked entity, so Status and tracking data are written
             // to it directly; the ApplyPropertyChanges call copies the entity onto itself.
             var surplusToDelete = originalSurplus;

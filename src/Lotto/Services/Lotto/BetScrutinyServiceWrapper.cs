@@ -69,14 +69,13 @@ namespace BrineRia.Lotto.Services.Lotto
             {
                 IQueryable<Result> ResultsForDay = ResultService.GetResults(PendingDate.Key);
 
-                // The window runs from midnight of the drawing date to midnight of the next day
-                // inclusive, so a detail created exactly at the next midnight is counted for both
-                // days.
+                // The window runs from midnight of the drawing date up to, not including,
+                // midnight of the next day.
                 var EndDate = PendingDate.Key.AddDays(1);
                 var LotteriesWithWinners = BetDetailService.GetBetDetails()
                             .Where(x => x.Status == (int)BetDetailStatus.Winner
                             && x.CreationDate >= PendingDate.Key
-                            && x.CreationDate <= EndDate)
+                            && x.CreationDate < EndDate)
                             .Select(x => x.LottoId).Distinct();
 
                 string MissingLotteries = "";

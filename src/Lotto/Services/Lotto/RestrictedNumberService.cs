@@ -157,9 +157,12 @@ namespace BrineRia.Lotto.Services.Lotto
             }
             RestrictedNumber FoundRestrictedNumber = GetRestrictedNumber(RestrictedNumberToEdit.Id);
             RestrictedNumberToEdit.SortLottoId();
-            if (RestrictedNumberToEdit.BetType.Lottos == 1)
+            // The bet type is read from the database, as in Add, since the posted one may carry
+            // only its Id.
+            var FoundBetType = _db.BetTypes.First(BetType => BetType.Id == RestrictedNumberToEdit.BetType.Id);
+            if (FoundBetType.Lottos == 1)
             {
-                RestrictedNumberToEdit.LottoId = RestrictedNumberToEdit.LottoId.Replicate((int)RestrictedNumberToEdit.BetType.BetNumbers.Value, " ");
+                RestrictedNumberToEdit.LottoId = RestrictedNumberToEdit.LottoId.Replicate((int)FoundBetType.BetNumbers.Value, " ");
             }
             if (Validate(RestrictedNumberToEdit))
             {
@@ -168,12 +171,6 @@ namespace BrineRia.Lotto.Services.Lotto
                 // not part of that copy and is set on the next line.
                 _db.ApplyPropertyChanges(FoundRestrictedNumber.EntityKey.EntitySetName, RestrictedNumberToEdit);
                 FoundRestrictedNumber.BetType = _db.BetTypes.First(BetType => BetType.Id == RestrictedNumberToEdit.BetType.Id);
-                // LottoId was just overwritten by the copy, so it is normalised again here using
-                // the bet type loaded from the database.
-                if (FoundRestrictedNumber.BetType.Lottos == 1)
-                {
-                    FoundRestrictedNumber.LottoId = FoundRestrictedNumber.LottoId.Replicate((int)FoundRestrictedNumber.BetType.BetNumbers.Value, " ");
-                }
                 // ToList takes a snapshot, because DeleteObject changes the collection being
                 // enumerated.
                 foreach (RestrictedNumberEntity Current in FoundRestrictedNumber.Entities.ToList())
