@@ -251,6 +251,8 @@ namespace BrineRia.Tests
             Assert.True(new PaymentDetailService().DeletePaymentDetail(payment.Id));
             PaymentTotal(aggregate.Id, 0);
             Assert.False(new PaymentDetailService().GetPaymentDetails().Any(p => p.Id == payment.Id));
+            Assert.False(new PaymentDetailService().DeletePaymentDetail(payment.Id));
+            PaymentTotal(aggregate.Id, 0);
             Assert.Null(new PaymentDetailService().GetPaymentDetailForLotteryTicket(0));
         }
 
@@ -311,8 +313,7 @@ namespace BrineRia.Tests
             ExpenseTotal(expense.Id, 0);
             var income = new AggregateIncome { Date = Day, SportBookId = SportBook(), Status = Active };
             new AggregateIncomeService().AddAggregateIncome(income);
-            // AddIncomeDetail rethrows every error as a plain Exception carrying the message.
-            Assert.StartsWith("Amount:", Assert.Throws<Exception>(() => new IncomeDetailService().AddIncomeDetail(new IncomeDetail { Amount = 0, Status = Active }, IncomeCode(), income.Id)).Message);
+            Refused(() => new IncomeDetailService().AddIncomeDetail(new IncomeDetail { Amount = 0, Status = Active }, IncomeCode(), income.Id), "Amount");
             IncomeTotal(income.Id, 0);
         }
     }

@@ -86,6 +86,7 @@ namespace BrineRia.Services.Accounting
             if (Validate(expenseToEdit))
             {
                 AggregateExpense expenseInDb = GetAggregateExpense(expenseToEdit.Id);
+                if (expenseInDb == null) return updated;
                 expenseToEdit.SetTrackingData(expenseInDb);
                 // Status is copied from the stored row so an edit can never revive or hide a
                 // record; only DeleteAggregateExpense changes it.

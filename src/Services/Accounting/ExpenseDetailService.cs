@@ -83,6 +83,7 @@ namespace BrineRia.Services.Accounting
                 // The old amount must be read before ApplyPropertyChanges overwrites it, so the
                 // subtraction has to come first.
                 var expenseDetail = GetExpenseDetail(expenseDetailToEdit.Id);
+                if (expenseDetail.Status == DbStatus.Deleted) return isUpdated;
                 expenseDetailToEdit.SetTrackingData(expenseDetail);
                 expenseDetailToEdit.Status = expenseDetail.Status;// in the case if the form does not contains 
                
@@ -131,6 +132,7 @@ namespace BrineRia.Services.Accounting
         public bool DeleteExpenseDetail(int id)
         {
             var toBeDeletedExpenseDetail = GetExpenseDetail(id);
+            if (toBeDeletedExpenseDetail.Status == DbStatus.Deleted) return false;
             var modifiedToBeSavedExpenseDeatail = toBeDeletedExpenseDetail;
             modifiedToBeSavedExpenseDeatail.Status = DbStatus.Deleted;
             modifiedToBeSavedExpenseDeatail.SetTrackingData(modifiedToBeSavedExpenseDeatail);

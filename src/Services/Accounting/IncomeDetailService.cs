@@ -68,7 +68,7 @@ namespace BrineRia.Services.Accounting
             }
             catch (Exception ex)
             {
-                throw new Exception(ex.Message);
+                throw;
             }
             return result;
         }
@@ -79,6 +79,7 @@ namespace BrineRia.Services.Accounting
             if (Validate(incomeDetailToEdit))
             {
                 var editedIncomeDetail = GetIncomeDetail(incomeDetailToEdit.Id);
+                if (editedIncomeDetail.Status == 0) return result;
                 incomeDetailToEdit.SetTrackingData(editedIncomeDetail);
                 incomeDetailToEdit.Status = editedIncomeDetail.Status;
                 // Take the old amount off the aggregate the entry belongs to now, before line 78
@@ -114,6 +115,7 @@ namespace BrineRia.Services.Accounting
         public bool DeleteIncomeDetail(int id)
         {
             var incomeDetailToDelete = GetIncomeDetail(id);
+            if (incomeDetailToDelete.Status == 0) return false;
             var incomeDetailToEdit = incomeDetailToDelete;
             incomeDetailToEdit.SetTrackingData(incomeDetailToDelete);
             incomeDetailToEdit.Status = 0;

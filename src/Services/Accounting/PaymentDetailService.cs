@@ -97,6 +97,8 @@ namespace BrineRia.Services.Accounting
 			{
 				// Set trackable properties.
 				var paymentDetail = GetPaymentDetail(paymentDetailToEdit.Id);
+				// A deleted detail no longer counts in any aggregate, so it is not edited.
+				if (paymentDetail.Status == 0) return success;
 				// Copies tracking data from the stored row before ApplyPropertyChanges, so the
 				// incoming object keeps the stored values for those fields.
 				paymentDetailToEdit.SetTrackingData(paymentDetail);
@@ -136,6 +138,8 @@ namespace BrineRia.Services.Accounting
 		public bool DeletePaymentDetail(int id)
 		{
             var paymentDetailToEdit = GetPaymentDetail(id);
+            // A detail already deleted has left the aggregate's total, so it is not taken off again.
+            if (paymentDetailToEdit.Status == 0) return false;
 
             // This is the same tracked instance, not a copy. The status change is a soft delete,
             // which GetPaymentDetails then filters out through Status == 1.
