@@ -141,6 +141,10 @@ namespace BrineRia.Tests
             Assert.Equal(50m, BalanceOf(claro));
             Assert.Equal(2.5m, BalanceOf(orange));
             Assert.Equal(0m, Operations.Balances[1].Amount);
+            Assert.ThrowsAny<Exception>(() => Service.ApplyBalances(partnership, new[] { new RechargeBalance { Product = Claro, Amount = 5 }, new RechargeBalance { Product = Viva, Amount = 1 } }, "u", "pw"));
+            StopOperations();
+            Assert.ThrowsAny<Exception>(() => Service.ApplyBalances(partnership, new[] { new RechargeBalance { Product = Claro, Amount = 5 } }, "u", "pw"));
+            Assert.Equal(50m, BalanceOf(claro));
         }
 
         [Fact]
@@ -237,6 +241,7 @@ namespace BrineRia.Tests
             Assert.Equal("remover", group.ModifiedBy);
             Assert.All(group.RechargeBanSportBookGroupDetails, d => Assert.Equal(0, d.Status));
             Assert.Empty(Items(center));
+            Assert.Empty(Service.GetBanSportBookGroupByStoringCenterId(center));
             Assert.DoesNotContain(center, Service.GetStoringCenterIds());
             Assert.Empty(Service.GetRechargeBanSportBookGroups(0, 5, "Id", "asc", name, out int found));
         }

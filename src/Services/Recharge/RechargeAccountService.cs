@@ -7,6 +7,7 @@ using System.Data.Entity.Core.Objects;
 using System.Data.Entity.SqlServer;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Transactions;
 using BrineRia.Core.Services.Recharge;
 using BrineRia.Model;
 using CommonServiceLocator;
@@ -43,23 +44,19 @@ namespace BrineRia.Services.Recharge {
         public void ApplyBalances(int partnershipId, IEnumerable<RechargeBalance> rechargeBalances, string userName, string password)
         {
             // Every balance is added to the partnership through the database procedure before the
-            // remote call. The procedure's return code is ignored, and each call opens and closes
-            // the connection on its own, so there is no shared transaction.
-            foreach (var rechargeBalance in rechargeBalances)
+            // remote call, in one transaction: a negative return code or a failure of the remote
+            // ApplyBalances call is thrown, and then no local balance stays added.
+            using (var scope = new TransactionScope())
             {
-                this.AddPartnershipBalance(partnershipId, rechargeBalance.Product, rechargeBalance.Amount);
-            }
-            // A failure in the remote ApplyBalances call is swallowed. The local balances stay
-            // added even when the operations service did not apply them.
-            try
-            {
+                foreach (var rechargeBalance in rechargeBalances)
+                {
+                    if (this.AddPartnershipBalance(partnershipId, rechargeBalance.Product, rechargeBalance.Amount) < 0)
+                        throw new InvalidOperationException("The balance of product " + rechargeBalance.Product + " could not be added.");
+                }
                 var op = new OperationServiceClient();
                 op.ApplyBalances(userName, password);
+                scope.Complete();
             }
-            catch
-            {
-                //intentionally empty
-            } 
         }
 
         /// <summary>
@@ -263,7 +260,7 @@ namespace BrineRia.Services.Recharge {
         /// <summary>
         /// Runs a stored procedure and returns its integer return code. The enable flag is sent as
         /// 1 or 0. Opening the connection here assumes it is closed on entry; it is closed again
-        /// only when the call succeeds.
+        /// whether the call succeeds or fails.
         /// </summary>
         public int RevertBalance(int rechargeAccountId, bool enable)
         {
@@ -286,8 +283,8 @@ namespace BrineRia.Services.Recharge {
             returnParameter.Direction = ParameterDirection.ReturnValue;
             cmd.Parameters.Add(returnParameter);
             cmd.Connection.Open();
-            cmd.ExecuteNonQuery();
-            cmd.Connection.Close();
+            try { cmd.ExecuteNonQuery(); }
+            finally { cmd.Connection.Close(); }
             // The return value is parsed through its text, so a null return value throws.
             return int.Parse(returnParameter.Value.ToString());
         }
@@ -326,8 +323,8 @@ namespace BrineRia.Services.Recharge {
             returnParameter.Direction = ParameterDirection.ReturnValue;
             cmd.Parameters.Add(returnParameter);
             cmd.Connection.Open();
-            cmd.ExecuteNonQuery();
-            cmd.Connection.Close();
+            try { cmd.ExecuteNonQuery(); }
+            finally { cmd.Connection.Close(); }
             return int.Parse(returnParameter.Value.ToString());
         }
 
@@ -378,8 +375,8 @@ namespace BrineRia.Services.Recharge {
             cmd.Parameters.Add(returnParameter);
 
             cmd.Connection.Open();
-            cmd.ExecuteNonQuery();
-            cmd.Connection.Close();
+            try { cmd.ExecuteNonQuery(); }
+            finally { cmd.Connection.Close(); }
 
             return Int32.Parse(returnParameter.Value.ToString());
         }
@@ -430,8 +427,8 @@ namespace BrineRia.Services.Recharge {
             cmd.Parameters.Add(returnParameter);
 
             cmd.Connection.Open();
-            cmd.ExecuteNonQuery();
-            cmd.Connection.Close();
+            try { cmd.ExecuteNonQuery(); }
+            finally { cmd.Connection.Close(); }
 
             return Int32.Parse(returnParameter.Value.ToString());
         }
@@ -482,8 +479,8 @@ namespace BrineRia.Services.Recharge {
             cmd.Parameters.Add(returnParameter);
 
             cmd.Connection.Open();
-            cmd.ExecuteNonQuery();
-            cmd.Connection.Close();
+            try { cmd.ExecuteNonQuery(); }
+            finally { cmd.Connection.Close(); }
 
             return Int32.Parse(returnParameter.Value.ToString());
         }                

@@ -102,7 +102,7 @@ namespace BrineRia.Services.Recharge
         public IEnumerable<RechargeBanSportBookGroup> GetBanSportBookGroupByStoringCenterId(int storingCenterId)
         {
             return _db.RechargeBanSportBookGroups
-                .Where(x => x.StoringCenterId == storingCenterId)
+                .Where(x => x.StoringCenterId == storingCenterId && x.Status != (int)BrineRia.Core.SportsBook.Status.Deleted)
                 .ToList()
             ;
         }
