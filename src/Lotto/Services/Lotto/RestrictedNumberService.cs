@@ -170,7 +170,7 @@ namespace BrineRia.Lotto.Services.Lotto
                 // Copies the posted scalar values onto the tracked row. The BetType reference is
                 // not part of that copy and is set on the next line.
                 _db.ApplyPropertyChanges(FoundRestrictedNumber.EntityKey.EntitySetName, RestrictedNumberToEdit);
-                FoundRestrictedNumber.BetType = _db.BetTypes.First(BetType => BetType.Id == RestrictedNumberToEdit.BetType.Id);
+                FoundRestrictedNumber.BetType = FoundBetType;
                 // ToList takes a snapshot, because DeleteObject changes the collection being
                 // enumerated.
                 foreach (RestrictedNumberEntity Current in FoundRestrictedNumber.Entities.ToList())
