@@ -35,8 +35,8 @@ namespace BrineRia.Core.Services.Recharge
         IEnumerable<RechargeBanSportBookGroupItem> GetBanSportBookGroupItemsByStoringCenterId(int storingCenterId);
         IEnumerable<RechargeBanSportBookGroup> GetBanSportBookGroupByStoringCenterId(int storingCenterId);
         int[] GetStoringCenterIds();
-        void AddRechargeBanSportBookGroup(RechargeBanSportBookGroup rechargeBankSportBookGroup);
-        void UpdateRechargeBanSportBookGroup(RechargeBanSportBookGroup rechargeBankSportBookGroup);
+        void AddRechargeBanSportBookGroup(RechargeBanSportBookGroup rechargeBanSportBookGroup);
+        void UpdateRechargeBanSportBookGroup(RechargeBanSportBookGroup rechargeBanSportBookGroup);
         bool DeleteRechargeBanSportBookGroup(int id, string deletedBy);
     }
     public interface IRechargeCommissionProfileService

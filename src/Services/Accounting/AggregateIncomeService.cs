@@ -18,7 +18,7 @@ namespace BrineRia.Services.Accounting
 
         private static readonly Func<AccountingEntities, Int32, AggregateIncome> GetIncomeById =
             CompiledQuery.Compile((AccountingEntities context, Int32 id) =>
-                context.AggregateIncomes.Include("IncomeDetails").FirstOrDefault(expenseDetail => expenseDetail.Id == id));
+                context.AggregateIncomes.Include("IncomeDetails").FirstOrDefault(income => income.Id == id));
 
         private static readonly Func<AccountingEntities, DateTime, Int32, AggregateIncome>
             GetIncomeByDateAndSportBookId =
@@ -33,7 +33,7 @@ namespace BrineRia.Services.Accounting
         private static readonly Func<AccountingEntities, IQueryable<AggregateIncome>> GetAllIncomes =
             CompiledQuery.Compile((AccountingEntities context) =>
                 context.AggregateIncomes.Include("IncomeDetails")
-                    .Where(expenseDetail => expenseDetail.Status == 1).AsQueryable());
+                    .Where(income => income.Status == 1).AsQueryable());
 
         #endregion
 

@@ -22,14 +22,14 @@ namespace BrineRia.Services.Accounting
                 GetAggregatePaymentById =
                     CompiledQuery.Compile<AccountingEntities, int, AggregatePayment>(
                         (context, id) => context.AggregatePayments.Include("PaymentDetails").FirstOrDefault(
-                                            paymentDetail => paymentDetail.Id == id
+                                            payment => payment.Id == id
                                             ));
 
         private static readonly Func<AccountingEntities, DateTime, int, AggregatePayment>
                 GetAggregatePaymentByDateAndSportBookId =
                     CompiledQuery.Compile<AccountingEntities, DateTime, int, AggregatePayment>(
                         (context, date, id) => context.AggregatePayments.Include("PaymentDetails").FirstOrDefault(
-                                            paymentDetail => paymentDetail.Date == date && paymentDetail.SportBookId == id
+                                            payment => payment.Date == date && payment.SportBookId == id
                                             ));
 
 
@@ -41,9 +41,9 @@ namespace BrineRia.Services.Accounting
                 GetAllAggregatePayments =
                     CompiledQuery.Compile<AccountingEntities, IQueryable<AggregatePayment>>
                     (
-                        context => (from paymentDetail in context.AggregatePayments.Include("PaymentDetails")
-                                    where (int)paymentDetail.Status == BrineRia.Core.Enum.Status.Active
-                                    select paymentDetail).AsQueryable()
+                        context => (from payment in context.AggregatePayments.Include("PaymentDetails")
+                                    where (int)payment.Status == BrineRia.Core.Enum.Status.Active
+                                    select payment).AsQueryable()
                     );
 
 

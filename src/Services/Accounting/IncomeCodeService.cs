@@ -22,13 +22,13 @@ namespace BrineRia.Services.Accounting
         private static readonly Func<AccountingEntities, int, IncomeCode>
             GetIncomeCodeById = CompiledQuery.Compile<AccountingEntities, int, IncomeCode>(
                 (context, id) => context.IncomeCodes.Include("IncomeDetails")
-                                   .FirstOrDefault(expenseDetail => expenseDetail.Id == id));
+                                   .FirstOrDefault(incomeCode => incomeCode.Id == id));
 
         private static readonly Func<AccountingEntities, IQueryable<IncomeCode>>
             GetAllIncomeCodes = CompiledQuery.Compile<AccountingEntities, IQueryable<IncomeCode>>(
-                context => (from expense in context.IncomeCodes.Include("IncomeDetails")
-                            where (int) expense.Status == 1
-                            select expense).AsQueryable());
+                context => (from incomeCode in context.IncomeCodes.Include("IncomeDetails")
+                            where (int) incomeCode.Status == 1
+                            select incomeCode).AsQueryable());
 
         public IQueryable<IncomeCode> GetIncomeCodes()
         {

@@ -18,7 +18,7 @@ namespace BrineRia.Services.Accounting
 
         private static readonly Func<AccountingEntities, Int32, MachineDetail> GetMachineDetailById =
             CompiledQuery.Compile((AccountingEntities context, Int32 id) =>
-                context.MachineDetails.Include("Machine").FirstOrDefault(machine => machine.Id == id));
+                context.MachineDetails.Include("Machine").FirstOrDefault(machineDetail => machineDetail.Id == id));
 
         /// <summary>
         /// Lists only Status 1 rows; a soft-deleted detail is still returned by GetMachineDetail.
@@ -26,7 +26,7 @@ namespace BrineRia.Services.Accounting
         private static readonly Func<AccountingEntities, IQueryable<MachineDetail>> GetAllMachineDetails =
             CompiledQuery.Compile((AccountingEntities context) =>
                 context.MachineDetails.Include("Machine")
-                    .Where(machine => machine.Status == 1).AsQueryable());
+                    .Where(machineDetail => machineDetail.Status == 1).AsQueryable());
 
         #endregion
 

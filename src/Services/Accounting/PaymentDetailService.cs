@@ -37,7 +37,7 @@ namespace BrineRia.Services.Accounting
         /// <summary>
         /// Returns the first detail for the bet, whatever its status, or null when there is none.
         /// </summary>
-        private static readonly Func<AccountingEntities, int, PaymentDetail> GetPaymentDetailByLotteryTickedId =
+        private static readonly Func<AccountingEntities, int, PaymentDetail> GetPaymentDetailByLotteryTicketId =
           CompiledQuery.Compile<AccountingEntities, int, PaymentDetail>
                 ((context, TicketId) => context.PaymentDetails.Include("AggregatePayment").FirstOrDefault(paymentDetail => paymentDetail.BetsId == TicketId));
 
@@ -156,7 +156,7 @@ namespace BrineRia.Services.Accounting
 
         public PaymentDetail GetPaymentDetailForLotteryTicket(int TicketId)
         {
-            return GetPaymentDetailByLotteryTickedId(_dbAccounting, TicketId);
+            return GetPaymentDetailByLotteryTicketId(_dbAccounting, TicketId);
         }
 
 		/// <summary>

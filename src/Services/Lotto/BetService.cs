@@ -25,7 +25,7 @@ namespace BrineRia.Services.Lotto
         /// Compiled once per AppDomain and shared by every instance. The context is passed in on
         /// each call, so each service still queries through its own DB.
         /// </summary>
-        static readonly Func<LottoEntities, int, Bet> GetBettById = CompiledQuery.Compile<LottoEntities, int, Bet>(
+        static readonly Func<LottoEntities, int, Bet> GetBetById = CompiledQuery.Compile<LottoEntities, int, Bet>(
             (Context,Id) => Context.Bets.Include("BetDetails").Include("SportBook").FirstOrDefault(P => P.Id == Id));
 
         static readonly Func<LottoEntities, IQueryable<Bet>> GetAllBets = CompiledQuery.Compile<LottoEntities, IQueryable<Bet>>(
@@ -85,7 +85,7 @@ namespace BrineRia.Services.Lotto
 
         public Bet GetBet(int Id)
         {
-            return GetBettById(DB, Id);
+            return GetBetById(DB, Id);
         }
 
         public ComposedVoidBetResult VoidBet(int BetId, string CurrentUserName, Guid AdminUserId, string AuthPassword, bool DirectAuthorizationEnabled)

@@ -454,11 +454,11 @@ namespace BrineRia.Services.Recharge {
             cmd.Parameters.Add(storingCenterIdParameter);
 
             //@banSportBookGroupId [int]
-            var banSportBookGroupIdIdParameter = cmd.CreateParameter();
-            banSportBookGroupIdIdParameter.ParameterName = "banSportBookGroupId";
-            banSportBookGroupIdIdParameter.Value = banSportBookGroupId;
-            banSportBookGroupIdIdParameter.Direction = ParameterDirection.Input;
-            cmd.Parameters.Add(banSportBookGroupIdIdParameter);
+            var banSportBookGroupIdParameter = cmd.CreateParameter();
+            banSportBookGroupIdParameter.ParameterName = "banSportBookGroupId";
+            banSportBookGroupIdParameter.Value = banSportBookGroupId;
+            banSportBookGroupIdParameter.Direction = ParameterDirection.Input;
+            cmd.Parameters.Add(banSportBookGroupIdParameter);
 
             //@productId [int]
             var productId = cmd.CreateParameter();

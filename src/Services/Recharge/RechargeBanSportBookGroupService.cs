@@ -120,22 +120,22 @@ namespace BrineRia.Services.Recharge
             ;
         }
 
-        public void AddRechargeBanSportBookGroup(RechargeBanSportBookGroup rechargeBankSportBookGroup)
+        public void AddRechargeBanSportBookGroup(RechargeBanSportBookGroup rechargeBanSportBookGroup)
         {
             // A new entity is built rather than attaching the caller's object, and its status is
             // always Active whatever the caller sent.
             var banSportBookGroup = new RechargeBanSportBookGroup
             {
-                Name = rechargeBankSportBookGroup.Name,
-                StoringCenterId = rechargeBankSportBookGroup.StoringCenterId,
-                CreationDate = rechargeBankSportBookGroup.CreationDate,
-                CreatedBy = rechargeBankSportBookGroup.CreatedBy,
-                ModifiedBy = rechargeBankSportBookGroup.ModifiedBy,
-                ModifiedDate = rechargeBankSportBookGroup.ModifiedDate,
+                Name = rechargeBanSportBookGroup.Name,
+                StoringCenterId = rechargeBanSportBookGroup.StoringCenterId,
+                CreationDate = rechargeBanSportBookGroup.CreationDate,
+                CreatedBy = rechargeBanSportBookGroup.CreatedBy,
+                ModifiedBy = rechargeBanSportBookGroup.ModifiedBy,
+                ModifiedDate = rechargeBanSportBookGroup.ModifiedDate,
                 Status = (byte)BrineRia.Core.SportsBook.Status.Active,
             };
 
-            foreach (var item in rechargeBankSportBookGroup.RechargeBanSportBookGroupDetails)
+            foreach (var item in rechargeBanSportBookGroup.RechargeBanSportBookGroupDetails)
             {
                 // Details take their audit fields from the group, so they share its creator and
                 // dates.
@@ -154,18 +154,18 @@ namespace BrineRia.Services.Recharge
             _db.SaveChanges();
         }
 
-        public void UpdateRechargeBanSportBookGroup(RechargeBanSportBookGroup rechargeBankSportBookGroup)
+        public void UpdateRechargeBanSportBookGroup(RechargeBanSportBookGroup rechargeBanSportBookGroup)
         {
             // An unknown id gives null here and the next line throws.
-            var banSportBookGroup = GetRechargeBanSportBookGroup(rechargeBankSportBookGroup.Id);
-            banSportBookGroup.Name = rechargeBankSportBookGroup.Name;
+            var banSportBookGroup = GetRechargeBanSportBookGroup(rechargeBanSportBookGroup.Id);
+            banSportBookGroup.Name = rechargeBanSportBookGroup.Name;
 
             // Every existing detail is first marked Deleted; the loop below reactivates those
             // still listed, so omitted ones stay deleted.
             foreach (var detail in banSportBookGroup.RechargeBanSportBookGroupDetails)
                 detail.Status = (byte)BrineRia.Core.SportsBook.Status.Deleted;
             
-            foreach (var detail in rechargeBankSportBookGroup.RechargeBanSportBookGroupDetails)
+            foreach (var detail in rechargeBanSportBookGroup.RechargeBanSportBookGroupDetails)
             {
                 // Matched by BanSportBookId; if duplicate ids were in the loaded collection, only
                 // the first would be reactivated.

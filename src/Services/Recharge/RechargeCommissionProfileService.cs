@@ -148,7 +148,7 @@ namespace BrineRia.Services.Recharge
         /// </summary>
         public bool DeleteRechargeCommissionProfile(int id)
         {
-            RechargeCommissionProfile existsintProfile = _db.RechargeCommissionProfiles
+            RechargeCommissionProfile existingProfile = _db.RechargeCommissionProfiles
                                                             .Include("RechargeBanUserCommissionProfiles")
                                                             .Include("RechargeBanTerminalCommissionProfiles")
                                                             .Include("RechargeBanSportBookCommissionProfiles")
@@ -158,13 +158,13 @@ namespace BrineRia.Services.Recharge
             // Deletion is refused while any user, terminal, betting shop or storing center is
             // still assigned to the profile. Those assignments must be removed first through
             // AsignRechargeCommissionProfile.
-            if (existsintProfile.RechargeBanUserCommissionProfiles.Count > 0 ||
-                existsintProfile.RechargeBanTerminalCommissionProfiles.Count > 0 ||
-                existsintProfile.RechargeBanSportBookCommissionProfiles.Count > 0 ||
-                existsintProfile.RechargeBanStoringCenterCommissionProfiles.Count > 0)
+            if (existingProfile.RechargeBanUserCommissionProfiles.Count > 0 ||
+                existingProfile.RechargeBanTerminalCommissionProfiles.Count > 0 ||
+                existingProfile.RechargeBanSportBookCommissionProfiles.Count > 0 ||
+                existingProfile.RechargeBanStoringCenterCommissionProfiles.Count > 0)
                 return false;
 
-            existsintProfile.Status = (byte)ProfileStatus.Deleted;
+            existingProfile.Status = (byte)ProfileStatus.Deleted;
             _db.SaveChanges();
 
             return true;

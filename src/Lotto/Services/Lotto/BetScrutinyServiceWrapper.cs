@@ -39,11 +39,11 @@ namespace BrineRia.Lotto.Services.Lotto
         /// </summary>
         public bool MakeBetScrutinyByDate(DateTime? Date)
         {
-            BrineRia.Lotto.Services.Lotto.LotteryProceduresTableAdapters.BetScrutinyTableAdapter o = new LotteryProceduresTableAdapters.BetScrutinyTableAdapter();
+            BrineRia.Lotto.Services.Lotto.LotteryProceduresTableAdapters.BetScrutinyTableAdapter ScrutinyTableAdapter = new LotteryProceduresTableAdapters.BetScrutinyTableAdapter();
             // The scrutiny itself runs in the stored procedure behind this adapter, and a null
             // Date is passed through unchanged; the method returns true whenever the call does not
             // throw.
-            o.BetScrutiny(Date);
+            ScrutinyTableAdapter.BetScrutiny(Date);
 
             return true;
         }

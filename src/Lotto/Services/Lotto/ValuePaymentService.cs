@@ -182,10 +182,10 @@ namespace BrineRia.Lotto.Services.Lotto
         /// </summary>
         private static bool ValidateEntity(Object Entity)
         {
-            List<ErrorInfo> ErrorsInUser = DataAnnotationsValidation.GetErrors(Entity).ToList();
-            if (ErrorsInUser.Any())
+            List<ErrorInfo> Errors = DataAnnotationsValidation.GetErrors(Entity).ToList();
+            if (Errors.Any())
             {
-                throw new RulesException(ErrorsInUser);
+                throw new RulesException(Errors);
             }
             return true;
         }
