@@ -37,7 +37,7 @@ namespace BrineRia.Services.Accounting
         private static readonly Func<AccountingEntities, IQueryable<AggregateExpense>>
             GetAllExpenses = CompiledQuery.Compile<AccountingEntities, IQueryable<AggregateExpense>>(
                 context => (from expense in context.AggregateExpenses.Include("ExpenseDetails")
-                            where (int) expense.Status == 1
+                            where expense.Status == 1
                             select expense).AsQueryable());
 
         public IQueryable<AggregateExpense> GetAggregateExpenses()
@@ -106,14 +106,13 @@ namespace BrineRia.Services.Accounting
             // A missing id gives null here, and the next lines then throw.
             AggregateExpense expenseInDb = GetAggregateExpense(id);
 
-            AggregateExpense expenseToDelete = expenseInDb;
             // The entity is passed as both target and source of its tracking data.
-            expenseToDelete.SetTrackingData(expenseToDelete);
+            expenseInDb.SetTrackingData(expenseInDb);
             // Setting Status to 0 is a soft delete: the row stays, but GetAggregateExpenses skips
             // it because it returns only Status 1.
-            expenseToDelete.Status = 0; // Invalid
+            expenseInDb.Status = 0; // Invalid
 
-            _db.ApplyPropertyChanges(expenseInDb.EntityKey.EntitySetName, expenseToDelete);
+            _db.ApplyPropertyChanges(expenseInDb.EntityKey.EntitySetName, expenseInDb);
 
             return _db.SaveChanges() > 0;
         }

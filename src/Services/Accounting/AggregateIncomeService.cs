@@ -100,13 +100,12 @@ namespace BrineRia.Services.Accounting
 
         public bool DeleteAggregateIncome(int id)
         {
-            // Both names refer to the same tracked entity, so the tracking data and Status change
-            // apply to it directly.
-            var expense = GetAggregateIncome(id);
-            var updated = expense;
-            updated.SetTrackingData(expense);
-            updated.Status = 0;
-            _db.ApplyPropertyChanges(expense.EntityKey.EntitySetName, updated);
+            // The loaded entity is tracked, so the tracking data and Status change apply to it
+            // directly.
+            var income = GetAggregateIncome(id);
+            income.SetTrackingData(income);
+            income.Status = 0;
+            _db.ApplyPropertyChanges(income.EntityKey.EntitySetName, income);
             return _db.SaveChanges() > 0;
         }
 

@@ -42,7 +42,7 @@ namespace BrineRia.Services.Accounting
                     CompiledQuery.Compile<AccountingEntities, IQueryable<AggregatePayment>>
                     (
                         context => (from payment in context.AggregatePayments.Include("PaymentDetails")
-                                    where (int)payment.Status == BrineRia.Core.Enum.Status.Active
+                                    where payment.Status == BrineRia.Core.Enum.Status.Active
                                     select payment).AsQueryable()
                     );
 
@@ -111,13 +111,12 @@ namespace BrineRia.Services.Accounting
         {
             // A missing id returns null here and the next line throws NullReferenceException.
             var payment = GetAggregatePayment(id);
-            // current and payment are the same tracked object, so ApplyPropertyChanges copies it
-            // onto itself; the Status change is what SaveChanges writes as the soft delete.
-            var current = payment;
-            current.SetTrackingData(current);
-            current.Status = BrineRia.Core.Enum.Status.Inactive;
+            // ApplyPropertyChanges copies the tracked object onto itself; the Status change is
+            // what SaveChanges writes as the soft delete.
+            payment.SetTrackingData(payment);
+            payment.Status = BrineRia.Core.Enum.Status.Inactive;
 
-            _db.ApplyPropertyChanges(payment.EntityKey.EntitySetName, current);
+            _db.ApplyPropertyChanges(payment.EntityKey.EntitySetName, payment);
             return _db.SaveChanges() > 0;
         }
 

@@ -87,10 +87,9 @@ namespace BrineRia.Services.Accounting
         public bool DeleteExpenseCode(int id)
         {
             var toBeDeletedExpenseCode = GetExpenseCode(id);
-            var modifiedToBeSavedExpenseCode = toBeDeletedExpenseCode;
-            modifiedToBeSavedExpenseCode.Status = DbStatus.Deleted;
-            modifiedToBeSavedExpenseCode.SetTrackingData(modifiedToBeSavedExpenseCode);
-            _db.ApplyPropertyChanges(toBeDeletedExpenseCode.EntityKey.EntitySetName, modifiedToBeSavedExpenseCode);
+            toBeDeletedExpenseCode.Status = DbStatus.Deleted;
+            toBeDeletedExpenseCode.SetTrackingData(toBeDeletedExpenseCode);
+            _db.ApplyPropertyChanges(toBeDeletedExpenseCode.EntityKey.EntitySetName, toBeDeletedExpenseCode);
             return _db.SaveChanges() > 0;
         }
 

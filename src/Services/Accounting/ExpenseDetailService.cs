@@ -133,13 +133,12 @@ namespace BrineRia.Services.Accounting
         {
             var toBeDeletedExpenseDetail = GetExpenseDetail(id);
             if (toBeDeletedExpenseDetail.Status == DbStatus.Deleted) return false;
-            var modifiedToBeSavedExpenseDeatail = toBeDeletedExpenseDetail;
-            modifiedToBeSavedExpenseDeatail.Status = DbStatus.Deleted;
-            modifiedToBeSavedExpenseDeatail.SetTrackingData(modifiedToBeSavedExpenseDeatail);
+            toBeDeletedExpenseDetail.Status = DbStatus.Deleted;
+            toBeDeletedExpenseDetail.SetTrackingData(toBeDeletedExpenseDetail);
 
             // modify amount of aggregate expense
-            modifiedToBeSavedExpenseDeatail.AggregateExpense.Amount -= modifiedToBeSavedExpenseDeatail.Amount;
-            _db.ApplyPropertyChanges(toBeDeletedExpenseDetail.EntityKey.EntitySetName, modifiedToBeSavedExpenseDeatail);
+            toBeDeletedExpenseDetail.AggregateExpense.Amount -= toBeDeletedExpenseDetail.Amount;
+            _db.ApplyPropertyChanges(toBeDeletedExpenseDetail.EntityKey.EntitySetName, toBeDeletedExpenseDetail);
             return _db.SaveChanges() > 0;
         }
 

@@ -27,7 +27,7 @@ namespace BrineRia.Services.Accounting
         private static readonly Func<AccountingEntities, IQueryable<IncomeCode>>
             GetAllIncomeCodes = CompiledQuery.Compile<AccountingEntities, IQueryable<IncomeCode>>(
                 context => (from incomeCode in context.IncomeCodes.Include("IncomeDetails")
-                            where (int) incomeCode.Status == 1
+                            where incomeCode.Status == 1
                             select incomeCode).AsQueryable());
 
         public IQueryable<IncomeCode> GetIncomeCodes()
@@ -80,12 +80,11 @@ namespace BrineRia.Services.Accounting
             // An unknown id gives null, and the following lines then throw.
             IncomeCode incomeCodeInDb = GetIncomeCode(id);
 
-            IncomeCode incomeCodeToDelete = incomeCodeInDb;
             // Soft delete: Status 0 keeps the row, but GetIncomeCodes returns only Status 1.
-            incomeCodeToDelete.Status = 0; // Invalid
-            incomeCodeToDelete.SetTrackingData(incomeCodeToDelete);
+            incomeCodeInDb.Status = 0; // Invalid
+            incomeCodeInDb.SetTrackingData(incomeCodeInDb);
 
-            _db.ApplyPropertyChanges(incomeCodeInDb.EntityKey.EntitySetName, incomeCodeToDelete);
+            _db.ApplyPropertyChanges(incomeCodeInDb.EntityKey.EntitySetName, incomeCodeInDb);
 
             return _db.SaveChanges() > 0;
         }

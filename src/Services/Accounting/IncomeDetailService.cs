@@ -116,13 +116,12 @@ namespace BrineRia.Services.Accounting
         {
             var incomeDetailToDelete = GetIncomeDetail(id);
             if (incomeDetailToDelete.Status == 0) return false;
-            var incomeDetailToEdit = incomeDetailToDelete;
-            incomeDetailToEdit.SetTrackingData(incomeDetailToDelete);
-            incomeDetailToEdit.Status = 0;
+            incomeDetailToDelete.SetTrackingData(incomeDetailToDelete);
+            incomeDetailToDelete.Status = 0;
             // The amount is taken off the aggregate before the save, so soft-deleted entries no
             // longer count toward its total.
-            incomeDetailToEdit.AggregateIncome.Amount -= incomeDetailToEdit.Amount;
-            _db.ApplyPropertyChanges(incomeDetailToDelete.EntityKey.EntitySetName, incomeDetailToEdit);
+            incomeDetailToDelete.AggregateIncome.Amount -= incomeDetailToDelete.Amount;
+            _db.ApplyPropertyChanges(incomeDetailToDelete.EntityKey.EntitySetName, incomeDetailToDelete);
             return _db.SaveChanges() > 0;
         }
 

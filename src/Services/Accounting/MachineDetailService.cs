@@ -77,10 +77,9 @@ namespace BrineRia.Services.Accounting
         {
             // Delete is soft: the row stays and only Status goes to 0; an unknown id throws.
             var machineDetail = GetMachineDetail(id);
-            var updated = machineDetail;
-            updated.SetTrackingData(updated);
-            updated.Status = 0;
-            _db.ApplyPropertyChanges(machineDetail.EntityKey.EntitySetName, updated);
+            machineDetail.SetTrackingData(machineDetail);
+            machineDetail.Status = 0;
+            _db.ApplyPropertyChanges(machineDetail.EntityKey.EntitySetName, machineDetail);
             return _db.SaveChanges() > 0;
         }
 

@@ -190,13 +190,12 @@ namespace BrineRia.Services.Accounting
         public bool DeleteMachine(int id)
         {
             Machine originalEntity = GetMachine(id);
-            // Both names refer to the same tracked object, so the Status change is already tracked
-            // before ApplyPropertyChanges runs.
-            Machine updatedEntity = originalEntity;
-            updatedEntity.Status = 0;
+            // The object is tracked, so the Status change is already tracked before
+            // ApplyPropertyChanges runs.
+            originalEntity.Status = 0;
 
-            updatedEntity.SetTrackingData(updatedEntity);
-            _db.ApplyPropertyChanges(originalEntity.EntityKey.EntitySetName, updatedEntity);
+            originalEntity.SetTrackingData(originalEntity);
+            _db.ApplyPropertyChanges(originalEntity.EntityKey.EntitySetName, originalEntity);
             return _db.SaveChanges() > 0;
         }
 

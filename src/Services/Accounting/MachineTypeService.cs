@@ -108,13 +108,11 @@ namespace BrineRia.Services.Accounting
         {
             MachineType originalEntity = GetMachineType(id);
 
-            // Both names refer to the same tracked instance; the Status change is tracked
-            // directly.
-            MachineType updatedEntity = originalEntity;
-            updatedEntity.Status = 0;
+            // The instance is tracked; the Status change is tracked directly.
+            originalEntity.Status = 0;
 
-            updatedEntity.SetTrackingData(originalEntity);
-            _db.ApplyPropertyChanges(originalEntity.EntityKey.EntitySetName, updatedEntity);
+            originalEntity.SetTrackingData(originalEntity);
+            _db.ApplyPropertyChanges(originalEntity.EntityKey.EntitySetName, originalEntity);
 
             return _db.SaveChanges() > 0;
         }

@@ -137,19 +137,18 @@ namespace BrineRia.Services.Accounting
 
 		public bool DeletePaymentDetail(int id)
 		{
-            var paymentDetailToEdit = GetPaymentDetail(id);
+            var paymentDetailToDelete = GetPaymentDetail(id);
             // A detail already deleted has left the aggregate's total, so it is not taken off again.
-            if (paymentDetailToEdit.Status == 0) return false;
+            if (paymentDetailToDelete.Status == 0) return false;
 
-            // This is the same tracked instance, not a copy. The status change is a soft delete,
+            // The status change on the tracked instance is a soft delete,
             // which GetPaymentDetails then filters out through Status == 1.
-            var updatedPaymentDetail = paymentDetailToEdit;
-            updatedPaymentDetail.Status = 0;
-            updatedPaymentDetail.SetTrackingData(paymentDetailToEdit);
+            paymentDetailToDelete.Status = 0;
+            paymentDetailToDelete.SetTrackingData(paymentDetailToDelete);
 
             // Takes the deleted amount off the aggregate's running total.
-            updatedPaymentDetail.AggregatePayment.Amount -= updatedPaymentDetail.Amount;
-            _dbAccounting.ApplyPropertyChanges(paymentDetailToEdit.EntityKey.EntitySetName, updatedPaymentDetail);
+            paymentDetailToDelete.AggregatePayment.Amount -= paymentDetailToDelete.Amount;
+            _dbAccounting.ApplyPropertyChanges(paymentDetailToDelete.EntityKey.EntitySetName, paymentDetailToDelete);
 
 			return _dbAccounting.SaveChanges() > 0;
 		}

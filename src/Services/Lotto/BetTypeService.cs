@@ -19,7 +19,6 @@ namespace BrineRia.Services.Lotto
     using Model;
     using Model.Tracking;
     using CommonServiceLocator;
-    using Core.Extensions;
     using xVal.ServerSide;
     #endregion
 
@@ -280,11 +279,10 @@ namespace BrineRia.Services.Lotto
             {
                 if (SourceBetType.Lottos > 1)
                 {
-                    var Type = SourceBetType;
                     // Only lotteries whose DigitsPerPrize equals the bet type's DigitNumbers are
                     // combined, taken Lottos at a time. For example, ids 1, 2 and 3 with Lottos 2
                     // give 3 rows.
-                    var Combinations = new Combinatorial.Combinations(Lotteries.Where(Lottery => Lottery.DigitsPerPrize == Type.DigitNumbers).Select(Lottery => Lottery.Id).ToArray(), (int)SourceBetType.Lottos);
+                    var Combinations = new Combinatorial.Combinations(Lotteries.Where(Lottery => Lottery.DigitsPerPrize == SourceBetType.DigitNumbers).Select(Lottery => Lottery.Id).ToArray(), (int)SourceBetType.Lottos);
                     while (Combinations.MoveNext())
                     {
                         // Ids are sorted so each combination yields a single canonical key, e.g.

@@ -227,7 +227,7 @@ namespace BrineRia.Services.Lotto
                                 {
                                     BetType = Type,
                                     Profile = Profile,
-                                    Lottos = SourceLottery.Id.ToString().Replicate((int)Type.BetNumbers.Value, " "),
+                                    Lottos = SourceLottery.Id.ToString().Replicate(Type.BetNumbers.Value, " "),
                                     Status = 1
                                 };
                         Detail.SetTrackingData();

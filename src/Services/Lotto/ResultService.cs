@@ -139,13 +139,12 @@ namespace BrineRia.Services.Lotto
         public bool DeleteResult(int id)
         {
             var Original = GetResult(id);
-            var Result = Original;
 
             // Soft delete: the row stays and drops out of every Status == 1 query.
-            Result.Status = 0;
-            Result.SetTrackingData(Result);
+            Original.Status = 0;
+            Original.SetTrackingData(Original);
 
-            DB.ApplyPropertyChanges(Original.EntityKey.EntitySetName, Result);
+            DB.ApplyPropertyChanges(Original.EntityKey.EntitySetName, Original);
             return DB.SaveChanges() > 0;
         }
 

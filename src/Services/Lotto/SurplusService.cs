@@ -99,12 +99,11 @@ namespace BrineRia.Services.Lotto
         {
             var originalSurplus = GetSurplus(id);
             if (originalSurplus == null) return false;
-            // Both names refer to the same tracked entity, so Status and tracking data are written
-            // to it directly; the ApplyPropertyChanges call copies the entity onto itself.
-            var surplusToDelete = originalSurplus;
-            surplusToDelete.Status = 0;
-            surplusToDelete.SetTrackingData(surplusToDelete);
-            _db.ApplyPropertyChanges(originalSurplus.EntityKey.EntitySetName, surplusToDelete);
+            // Status and tracking data are written to the tracked entity directly; the
+            // ApplyPropertyChanges call copies the entity onto itself.
+            originalSurplus.Status = 0;
+            originalSurplus.SetTrackingData(originalSurplus);
+            _db.ApplyPropertyChanges(originalSurplus.EntityKey.EntitySetName, originalSurplus);
             return _db.SaveChanges() > 0;
         }
 

@@ -128,7 +128,7 @@ namespace BrineRia.Lotto.Services.Lotto
                             LimitBetTypeProfileDetail Detail =  new LimitBetTypeProfileDetail()
                             {
                                 BetType = Type, Profile = LimitBetTypeProfileToAdd,
-                                Lottos = Lottery.Id.ToString().Replicate((int)Type.BetNumbers.Value,
+                                Lottos = Lottery.Id.ToString().Replicate(Type.BetNumbers.Value,
                                 " "),
                                 Status = (byte)ConfigurationStatus.Active
                             };

@@ -108,13 +108,12 @@ namespace BrineRia.Lotto.Services.Lotto
             // BetNumbers and DigitNumbers come from the database.
             RestrictedNumberToAdd.BetType = _db.BetTypes.First(BetType => BetType.Id == RestrictedNumberToAdd.BetType.Id);
             RestrictedNumberToAdd.SortLottoId();
-            RestrictedNumberToAdd.SortLottoId();
             // When the bet type uses a single lottery, LottoId goes through Replicate with
             // BetNumbers as the count and a space as the separator, before the lottery-count check
             // in Validate.
             if (RestrictedNumberToAdd.BetType.Lottos == 1)
             {
-                RestrictedNumberToAdd.LottoId = RestrictedNumberToAdd.LottoId.Replicate((int)RestrictedNumberToAdd.BetType.BetNumbers.Value, " ");
+                RestrictedNumberToAdd.LottoId = RestrictedNumberToAdd.LottoId.Replicate(RestrictedNumberToAdd.BetType.BetNumbers.Value, " ");
             }
             if (Validate(RestrictedNumberToAdd))
             {
@@ -162,7 +161,7 @@ namespace BrineRia.Lotto.Services.Lotto
             var FoundBetType = _db.BetTypes.First(BetType => BetType.Id == RestrictedNumberToEdit.BetType.Id);
             if (FoundBetType.Lottos == 1)
             {
-                RestrictedNumberToEdit.LottoId = RestrictedNumberToEdit.LottoId.Replicate((int)FoundBetType.BetNumbers.Value, " ");
+                RestrictedNumberToEdit.LottoId = RestrictedNumberToEdit.LottoId.Replicate(FoundBetType.BetNumbers.Value, " ");
             }
             if (Validate(RestrictedNumberToEdit))
             {
