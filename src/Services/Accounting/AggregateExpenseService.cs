@@ -37,7 +37,7 @@ namespace BrineRia.Services.Accounting
         private static readonly Func<AccountingEntities, IQueryable<AggregateExpense>>
             GetAllExpenses = CompiledQuery.Compile<AccountingEntities, IQueryable<AggregateExpense>>(
                 context => (from expense in context.AggregateExpenses.Include("ExpenseDetails")
-                            where expense.Status == 1
+                            where expense.Status == DbStatus.Active
                             select expense).AsQueryable());
 
         public IQueryable<AggregateExpense> GetAggregateExpenses()
@@ -110,7 +110,7 @@ namespace BrineRia.Services.Accounting
             expenseInDb.SetTrackingData(expenseInDb);
             // Setting Status to 0 is a soft delete: the row stays, but GetAggregateExpenses skips
             // it because it returns only Status 1.
-            expenseInDb.Status = 0; // Invalid
+            expenseInDb.Status = DbStatus.Deleted;
 
             _db.ApplyPropertyChanges(expenseInDb.EntityKey.EntitySetName, expenseInDb);
 

@@ -33,7 +33,7 @@ namespace BrineRia.Services.Accounting
         private static readonly Func<AccountingEntities, IQueryable<AggregateIncome>> GetAllIncomes =
             CompiledQuery.Compile((AccountingEntities context) =>
                 context.AggregateIncomes.Include("IncomeDetails")
-                    .Where(income => income.Status == 1).AsQueryable());
+                    .Where(income => income.Status == DbStatus.Active).AsQueryable());
 
         #endregion
 
@@ -104,7 +104,7 @@ namespace BrineRia.Services.Accounting
             // directly.
             var income = GetAggregateIncome(id);
             income.SetTrackingData(income);
-            income.Status = 0;
+            income.Status = DbStatus.Deleted;
             _db.ApplyPropertyChanges(income.EntityKey.EntitySetName, income);
             return _db.SaveChanges() > 0;
         }

@@ -27,7 +27,7 @@ namespace BrineRia.Services.Accounting
         private static readonly Func<AccountingEntities, IQueryable<IncomeCode>>
             GetAllIncomeCodes = CompiledQuery.Compile<AccountingEntities, IQueryable<IncomeCode>>(
                 context => (from incomeCode in context.IncomeCodes.Include("IncomeDetails")
-                            where incomeCode.Status == 1
+                            where incomeCode.Status == DbStatus.Active
                             select incomeCode).AsQueryable());
 
         public IQueryable<IncomeCode> GetIncomeCodes()
@@ -81,7 +81,7 @@ namespace BrineRia.Services.Accounting
             IncomeCode incomeCodeInDb = GetIncomeCode(id);
 
             // Soft delete: Status 0 keeps the row, but GetIncomeCodes returns only Status 1.
-            incomeCodeInDb.Status = 0; // Invalid
+            incomeCodeInDb.Status = DbStatus.Deleted;
             incomeCodeInDb.SetTrackingData(incomeCodeInDb);
 
             _db.ApplyPropertyChanges(incomeCodeInDb.EntityKey.EntitySetName, incomeCodeInDb);

@@ -28,7 +28,7 @@ namespace BrineRia.Services.Accounting
             CompiledQuery.Compile<AccountingEntities, IQueryable<IncomeDetail>>(
                 context => context.IncomeDetails
                     .Include("AggregateIncome").Include("IncomeCode")
-                    .Where(incomeDetail => incomeDetail.Status == 1).AsQueryable());
+                    .Where(incomeDetail => incomeDetail.Status == DbStatus.Active).AsQueryable());
 
         public IQueryable<IncomeDetail> GetIncomeDetails()
         {
@@ -79,7 +79,7 @@ namespace BrineRia.Services.Accounting
             if (Validate(incomeDetailToEdit))
             {
                 var editedIncomeDetail = GetIncomeDetail(incomeDetailToEdit.Id);
-                if (editedIncomeDetail.Status == 0) return result;
+                if (editedIncomeDetail.Status == DbStatus.Deleted) return result;
                 incomeDetailToEdit.SetTrackingData(editedIncomeDetail);
                 incomeDetailToEdit.Status = editedIncomeDetail.Status;
                 // Take the old amount off the aggregate the entry belongs to now, before line 78
@@ -115,9 +115,9 @@ namespace BrineRia.Services.Accounting
         public bool DeleteIncomeDetail(int id)
         {
             var incomeDetailToDelete = GetIncomeDetail(id);
-            if (incomeDetailToDelete.Status == 0) return false;
+            if (incomeDetailToDelete.Status == DbStatus.Deleted) return false;
             incomeDetailToDelete.SetTrackingData(incomeDetailToDelete);
-            incomeDetailToDelete.Status = 0;
+            incomeDetailToDelete.Status = DbStatus.Deleted;
             // The amount is taken off the aggregate before the save, so soft-deleted entries no
             // longer count toward its total.
             incomeDetailToDelete.AggregateIncome.Amount -= incomeDetailToDelete.Amount;

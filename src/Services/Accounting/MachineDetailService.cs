@@ -26,7 +26,7 @@ namespace BrineRia.Services.Accounting
         private static readonly Func<AccountingEntities, IQueryable<MachineDetail>> GetAllMachineDetails =
             CompiledQuery.Compile((AccountingEntities context) =>
                 context.MachineDetails.Include("Machine")
-                    .Where(machineDetail => machineDetail.Status == 1).AsQueryable());
+                    .Where(machineDetail => machineDetail.Status == DbStatus.Active).AsQueryable());
 
         #endregion
 
@@ -78,7 +78,7 @@ namespace BrineRia.Services.Accounting
             // Delete is soft: the row stays and only Status goes to 0; an unknown id throws.
             var machineDetail = GetMachineDetail(id);
             machineDetail.SetTrackingData(machineDetail);
-            machineDetail.Status = 0;
+            machineDetail.Status = DbStatus.Deleted;
             _db.ApplyPropertyChanges(machineDetail.EntityKey.EntitySetName, machineDetail);
             return _db.SaveChanges() > 0;
         }

@@ -111,7 +111,7 @@ namespace BrineRia.Services.Accounting
         private static readonly Func<AccountingEntities, IQueryable<Machine>> GetAllMachines =
             CompiledQuery.Compile(
                 (AccountingEntities context) =>
-                context.Machines.Include("MachineDetails").Include("MachineType").Where(machine => machine.Status == 1).AsQueryable());
+                context.Machines.Include("MachineDetails").Include("MachineType").Where(machine => machine.Status == DbStatus.Active).AsQueryable());
 
         #endregion
 
@@ -192,7 +192,7 @@ namespace BrineRia.Services.Accounting
             Machine originalEntity = GetMachine(id);
             // The object is tracked, so the Status change is already tracked before
             // ApplyPropertyChanges runs.
-            originalEntity.Status = 0;
+            originalEntity.Status = DbStatus.Deleted;
 
             originalEntity.SetTrackingData(originalEntity);
             _db.ApplyPropertyChanges(originalEntity.EntityKey.EntitySetName, originalEntity);

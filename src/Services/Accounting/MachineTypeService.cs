@@ -52,7 +52,7 @@ namespace BrineRia.Services.Accounting
         private static readonly Func<AccountingEntities, IQueryable<MachineType>> GetAllMachineTypes =
             CompiledQuery.Compile(
                 (AccountingEntities context) =>
-                context.MachineTypes.Include("Machines").Where(machineType => machineType.Status == 1).AsQueryable());
+                context.MachineTypes.Include("Machines").Where(machineType => machineType.Status == DbStatus.Active).AsQueryable());
 
         #endregion
 
@@ -109,7 +109,7 @@ namespace BrineRia.Services.Accounting
             MachineType originalEntity = GetMachineType(id);
 
             // The instance is tracked; the Status change is tracked directly.
-            originalEntity.Status = 0;
+            originalEntity.Status = DbStatus.Deleted;
 
             originalEntity.SetTrackingData(originalEntity);
             _db.ApplyPropertyChanges(originalEntity.EntityKey.EntitySetName, originalEntity);

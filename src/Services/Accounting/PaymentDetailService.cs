@@ -30,7 +30,7 @@ namespace BrineRia.Services.Accounting
         private static readonly Func<AccountingEntities, IQueryable<PaymentDetail>> GetAllPaymentDetails =
             CompiledQuery.Compile<AccountingEntities, IQueryable<PaymentDetail>>(
             context => context.PaymentDetails.Include("AggregatePayment")
-                                    .Where(paymentDetail => paymentDetail.Status == 1)
+                                    .Where(paymentDetail => paymentDetail.Status == DbStatus.Active)
                                     .AsQueryable());
 
 
@@ -98,7 +98,7 @@ namespace BrineRia.Services.Accounting
 				// Set trackable properties.
 				var paymentDetail = GetPaymentDetail(paymentDetailToEdit.Id);
 				// A deleted detail no longer counts in any aggregate, so it is not edited.
-				if (paymentDetail.Status == 0) return success;
+				if (paymentDetail.Status == DbStatus.Deleted) return success;
 				// Copies tracking data from the stored row before ApplyPropertyChanges, so the
 				// incoming object keeps the stored values for those fields.
 				paymentDetailToEdit.SetTrackingData(paymentDetail);
@@ -139,11 +139,11 @@ namespace BrineRia.Services.Accounting
 		{
             var paymentDetailToDelete = GetPaymentDetail(id);
             // A detail already deleted has left the aggregate's total, so it is not taken off again.
-            if (paymentDetailToDelete.Status == 0) return false;
+            if (paymentDetailToDelete.Status == DbStatus.Deleted) return false;
 
             // The status change on the tracked instance is a soft delete,
             // which GetPaymentDetails then filters out through Status == 1.
-            paymentDetailToDelete.Status = 0;
+            paymentDetailToDelete.Status = DbStatus.Deleted;
             paymentDetailToDelete.SetTrackingData(paymentDetailToDelete);
 
             // Takes the deleted amount off the aggregate's running total.

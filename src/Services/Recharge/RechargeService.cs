@@ -108,8 +108,8 @@ namespace BrineRia.Services.Recharge
                 return false;
             }
 
-            // Product 3 has no void call and is refused before the service is contacted.
-            if (recharge.RechargeProduct.ProductId == 3)
+            // Viva has no void call and is refused before the service is contacted.
+            if (recharge.RechargeProduct.ProductId == (int)RechargeProducts.Viva)
             {
                 return false;
             }
@@ -122,21 +122,21 @@ namespace BrineRia.Services.Recharge
                 var op = new OperationServiceClient();
                 switch (recharge.RechargeProduct.ProductId)
                 {
-                    case 1:
+                    case (int)RechargeProducts.Claro:
                         result = op.ClaroRechargeVoid(userName,
                                                       password,
                                                       terminalId.ToString(),
                                                       recharge.Id.ToString(),
                                                       "");
                         break;
-                    case 2:
+                    case (int)RechargeProducts.Orange:
                         result = op.OrangeRechargeVoid(userName,
                                                       password,
                                                       terminalId.ToString(),
                                                       recharge.Id.ToString(),
                                                       "");
                         break;
-                    case 4:
+                    case (int)RechargeProducts.Tricom:
                         result = op.TricomRechargeVoid(userName,
                                                       password,
                                                       terminalId.ToString(),
