@@ -7,7 +7,7 @@ using Xunit;
 
 namespace BrineRia.Tests
 {
-    /// <summary>Jobs 15-19: the accounting services against PostgreSQL, each call on a fresh service as a page would make it.</summary>
+    /// <summary>The accounting services against PostgreSQL, each call on a fresh service as a page would make it.</summary>
     public class AccountingTests : CallerTest
     {
         static readonly Random Rnd = new Random();
@@ -60,7 +60,7 @@ namespace BrineRia.Tests
             Assert.Equal(expected, aggregate.PaymentDetails.Where(d => d.Status == Active).Sum(d => d.Amount));
         }
 
-        // Job 15: the three aggregate services share one shape, one test each.
+        // The three aggregate services share one shape, one test each.
         [Fact]
         public void Aggregate_expenses_add_get_verify_update_delete()
         {
@@ -129,7 +129,6 @@ namespace BrineRia.Tests
             Assert.Equal(Deleted, service.GetAggregatePayment(added.Id).Status);
         }
 
-        // Job 16
         [Fact]
         public void Expense_and_income_codes_add_list_get_update_delete()
         {
@@ -151,7 +150,6 @@ namespace BrineRia.Tests
             Assert.Equal(Deleted, new IncomeCodeService().GetIncomeCode(income).Status);
         }
 
-        // Job 17
         [Fact]
         public void Expense_details_aggregates_follow_every_change()
         {
@@ -193,7 +191,6 @@ namespace BrineRia.Tests
             Assert.Equal(Deleted, new IncomeDetailService().GetIncomeDetail(entry.Id).Status);
         }
 
-        // Job 18
         [Fact]
         public void Machines_types_machines_and_details()
         {
@@ -226,7 +223,6 @@ namespace BrineRia.Tests
             Assert.False(new MachineTypeService().GetMachineTypes().Any(t => t.Id == type.Id));
         }
 
-        // Job 19
         [Fact]
         public void Payment_details_only_for_the_tickets_security_code()
         {

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace BrineRia.Tests
 {
-    /// <summary>Jobs 1-6 and 8: the lotto catalog, results, surpluses, bets and settings.</summary>
+    /// <summary>The lotto catalog, results, surpluses, bets and settings.</summary>
     public class LottoCatalogTests : CallerTest
     {
         static LottoEntities Db() => new LottoEntities();
