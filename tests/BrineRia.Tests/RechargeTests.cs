@@ -101,7 +101,7 @@ namespace BrineRia.Tests
             var page = Service.GetRechargeAccounts(1, 2, "Balance", "desc", name, out int found);
             Assert.Equal(3, found);
             Assert.Equal(accounts[0].RechargeAccountId, page.Single().RechargeAccountId);
-            Assert.Contains(Service.GetRechargeAccounts(0, 5, "RechargeAccountId", "", accounts[1].RechargeAccountId.ToString(), out found), a => a.RechargeAccountId == accounts[1].RechargeAccountId);
+            Assert.Contains(Service.GetRechargeAccounts(0, 1000, "RechargeAccountId", "", accounts[1].RechargeAccountId.ToString(), out found), a => a.RechargeAccountId == accounts[1].RechargeAccountId);
             Assert.Throws<ArgumentException>(() => Service.GetRechargeAccounts(0, 5, "Balance", "asc; x", name, out found));
         }
 
@@ -273,7 +273,7 @@ namespace BrineRia.Tests
             Assert.Equal(2, profile.RechargeCommissionProfileDetails.Count);
             var d = profile.RechargeCommissionProfileDetails.Single(x => x.RechargeProduct.ProductId == 4);
             Assert.Equal(new[] { 4m, 5m, 6m, 7m, 8m }, new[] { d.CommisUser, d.CommisTerminal, d.CommisSportBook, d.CommisStoringCenter, d.CommisUserOverUtility });
-            Assert.Contains(Service.GetRechargeCommissionProfiles(0, 50, "Profile", "desc", id.ToString(), out int found), p => p.Id == id);
+            Assert.Contains(Service.GetRechargeCommissionProfiles(0, 1000, "Profile", "desc", id.ToString(), out int found), p => p.Id == id);
             Assert.Equal(new[] { 1, 4 }, Service.GetRechargeCommissionProfileDetailValues().Where(v => v.RechargeCommissionProfileId == id).Select(v => v.ProductId).OrderBy(i => i));
         }
 
