@@ -108,7 +108,7 @@ namespace BrineRia.Services.Recharge
                 return false;
             }
 
-            // Viva has no void call and is refused before the service is contacted.
+            // A Viva recharge is refused before the service is contacted.
             if (recharge.RechargeProduct.ProductId == (int)RechargeProducts.Viva)
             {
                 return false;
