@@ -43,32 +43,25 @@ namespace BrineRia.Services.Accounting
         public bool AddIncomeDetail(IncomeDetail incomeDetailToAdd, int incomeCode, int incomeAggregateId)
         {
             bool result = false;
-            try
+            if (Validate(incomeDetailToAdd))
             {
-                if (Validate(incomeDetailToAdd))
-                {
-                    incomeDetailToAdd.IncomeCode = _db.IncomeCodes.First(code => code.Id == incomeCode);
-                    // With an id of zero or less, the entry must already carry its
-                    // AggregateIncome, or line 51 fails.
-                    if (incomeAggregateId > 0)
-                        incomeDetailToAdd.AggregateIncome = _db.AggregateIncomes.First(p => p.Id == incomeAggregateId);
+                incomeDetailToAdd.IncomeCode = _db.IncomeCodes.First(code => code.Id == incomeCode);
+                // With an id of zero or less, the entry must already carry its
+                // AggregateIncome, or adding its amount below fails.
+                if (incomeAggregateId > 0)
+                    incomeDetailToAdd.AggregateIncome = _db.AggregateIncomes.First(p => p.Id == incomeAggregateId);
 
-                    incomeDetailToAdd.AggregateIncome.Amount += incomeDetailToAdd.Amount;
+                incomeDetailToAdd.AggregateIncome.Amount += incomeDetailToAdd.Amount;
 
-                    // Tracking runs before the aggregate copies ModifiedBy and ModifiedDate from
-                    // the entry.
-                    incomeDetailToAdd.SetTrackingData();
+                // Tracking runs before the aggregate copies ModifiedBy and ModifiedDate from
+                // the entry.
+                incomeDetailToAdd.SetTrackingData();
 
-                    incomeDetailToAdd.AggregateIncome.ModifiedBy = incomeDetailToAdd.ModifiedBy;
-                    incomeDetailToAdd.AggregateIncome.ModifiedDate = incomeDetailToAdd.ModifiedDate;
+                incomeDetailToAdd.AggregateIncome.ModifiedBy = incomeDetailToAdd.ModifiedBy;
+                incomeDetailToAdd.AggregateIncome.ModifiedDate = incomeDetailToAdd.ModifiedDate;
 
-                    _db.AddToIncomeDetails(incomeDetailToAdd);
-                    result = _db.SaveChanges() > 0;
-                }
-            }
-            catch (Exception ex)
-            {
-                throw;
+                _db.AddToIncomeDetails(incomeDetailToAdd);
+                result = _db.SaveChanges() > 0;
             }
             return result;
         }
