@@ -13,7 +13,12 @@ if ! command -v mono >/dev/null || ! command -v pg_ctlcluster >/dev/null; then
 fi
 version=$(ls /etc/postgresql | sort -n | tail -n 1)
 pg_ctlcluster "$version" main start >/dev/null 2>&1 || true
-until pg_isready -q -h localhost; do sleep 1; done
+# A minute at most for the cluster, then its log and a failure, not an endless wait.
+tries=0
+until pg_isready -q -h localhost; do
+    [ $((tries += 1)) -le 60 ] || { tail -n 20 /var/log/postgresql/*.log; exit 1; }
+    sleep 1
+done
 su postgres -c "psql -q -c \"ALTER USER postgres PASSWORD 'postgres'\""
 
 export PGHOST=localhost PGUSER=postgres PGPASSWORD=postgres PGOPTIONS=--client-min-messages=warning
@@ -29,7 +34,8 @@ if [ "$what" = example ]; then
     mono example/bin/Debug/net48/Example.exe
 else
     status=0 log=$(mktemp)
-    dotnet test tests/BrineRia.Tests > "$log" 2>&1 || status=$?
+    # A test that hangs is stopped after five minutes and named, so the run ends.
+    dotnet test tests/BrineRia.Tests --blame-hang-timeout 5m --blame-hang-dump-type none > "$log" 2>&1 || status=$?
     cat "$log"
     # The plain closing line: "N passed, N failed".
     sed -n 's/.*Failed: *\([0-9]*\), Passed: *\([0-9]*\),.*/\2 passed, \1 failed/p' "$log" | tail -n 1
