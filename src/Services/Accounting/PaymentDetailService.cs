@@ -24,7 +24,7 @@ namespace BrineRia.Services.Accounting
                 ((context, id) => context.PaymentDetails.Include("AggregatePayment").FirstOrDefault(paymentDetail => paymentDetail.Id == id));
 
         /// <summary>
-        /// Only active details, those with Status == 1, are listed. The aggregate is loaded eagerly
+        /// Only active details, those with Status == DbStatus.Active, are listed. The aggregate is loaded eagerly
         /// with each detail.
         /// </summary>
         private static readonly Func<AccountingEntities, IQueryable<PaymentDetail>> GetAllPaymentDetails =
@@ -142,7 +142,7 @@ namespace BrineRia.Services.Accounting
             if (paymentDetailToDelete.Status == DbStatus.Deleted) return false;
 
             // The status change on the tracked instance is a soft delete,
-            // which GetPaymentDetails then filters out through Status == 1.
+            // which GetPaymentDetails then filters out through Status == DbStatus.Active.
             paymentDetailToDelete.Status = DbStatus.Deleted;
             paymentDetailToDelete.SetTrackingData(paymentDetailToDelete);
 
