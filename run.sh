@@ -12,6 +12,8 @@ if ! command -v mono >/dev/null || ! command -v pg_ctlcluster >/dev/null; then
     DEBIAN_FRONTEND=noninteractive apt-get install -y -qq mono-complete postgresql >/dev/null
 fi
 version=$(ls /etc/postgresql | sort -n | tail -n 1)
+# A machine restored from one with the cluster up keeps its socket lock, which stops the start.
+if pg_lsclusters -h "$version" main | grep -q ' down '; then rm -f /var/run/postgresql/.s.PGSQL.*.lock; fi
 pg_ctlcluster "$version" main start >/dev/null 2>&1 || true
 # A minute at most for the cluster, then its log and a failure, not an endless wait.
 tries=0
