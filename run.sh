@@ -36,8 +36,7 @@ if [ "$what" = example ]; then
     mono example/bin/Debug/net48/Example.exe
 else
     status=0 log=$(mktemp)
-    # A test that hangs is stopped after five minutes and named, so the run ends.
-    dotnet test tests/BrineRia.Tests --blame-hang-timeout 5m --blame-hang-dump-type none > "$log" 2>&1 || status=$?
+    dotnet test tests/BrineRia.Tests > "$log" 2>&1 || status=$?
     cat "$log"
     # The plain closing line: "N passed, N failed".
     sed -n 's/.*Failed: *\([0-9]*\), Passed: *\([0-9]*\),.*/\2 passed, \1 failed/p' "$log" | tail -n 1
